@@ -1,0 +1,55 @@
+using UnityEngine;
+using _Scripts.CsvData;
+using _Scripts.CsvDataUtil;
+using DG.Tweening;
+
+/// <summary>
+/// Ready view that copies the ReadyPos and ReadyDir children into its own objects each frame.
+/// </summary>
+public class CameraStateReady : CameraState
+{
+    private Transform DefaultPos;
+    private Transform DefaultLookat;
+
+    private Transform posTs;
+    private Transform lookAtTs;
+    private Transform OffsetTransform;
+    private Transform actorTs;
+    private GameObject Offset3RD;
+
+    private GameObject OffsetPos;
+    private GameObject OffsetLookat;
+
+    public CameraStateReady(Transform ts)
+    {
+        // If either child is missing under ts, Find returns null and GetDesiredCameraTransform
+        // throws.
+        posTs = ts.Find("ReadyPos");
+        lookAtTs = ts.Find("ReadyDir");
+        Offset3RD = new GameObject("CameraOffsetReady");
+        OffsetPos = new GameObject("CameraPosReady");
+        OffsetLookat = new GameObject("CameraDirReady");
+
+        OffsetTransform = Offset3RD.transform;
+        OffsetTransform.parent = ts.transform;
+
+        DefaultPos = OffsetPos.transform;
+        DefaultLookat = OffsetLookat.transform;
+        DefaultPos.parent = ts.transform;
+        DefaultLookat.parent = ts.transform;
+
+        // Both defaults are still at the parent's origin at this point, so this first LookAt is
+        // degenerate until the first update.
+        OffsetTransform.position = DefaultPos.position;
+        OffsetTransform.LookAt(DefaultLookat.position);
+    }
+
+    public override Transform GetDesiredCameraTransform()
+    {
+        DefaultPos.transform.position = posTs.transform.position;
+        DefaultLookat.transform.position = lookAtTs.transform.position;
+        OffsetTransform.position = DefaultPos.position;
+        OffsetTransform.LookAt(DefaultLookat.position);
+        return OffsetTransform;
+    }
+}
