@@ -220,7 +220,7 @@ public class ArrowItem : MonoBehaviour {
         // The shot target is 150 behind the default player position on z. TutorDunk uses an offset
         // of 40 for a spot closer in.
         shootPos.z -= 150;
-        TutorMananger.Instance.ShowStep(GameManager.Instance.actorList[0].transform.position, shootPos);
+        TutorMananger.Instance.ShowStep(GameManager.Instance.actorList[0].transform.position, shootPos, false);
         // The step prompt shows before the in-screen check because ConvertObjToViewPos is what
         // updates isInScreen.
         pos = ConvertObjToViewPos(shootPos);
@@ -247,7 +247,7 @@ public class ArrowItem : MonoBehaviour {
         }
         Vector3 shootPos = HelpUtil.defPlayerPos;
         shootPos.z -= 40;
-        TutorMananger.Instance.ShowStep(GameManager.Instance.actorList[0].transform.position, shootPos);
+        TutorMananger.Instance.ShowStep(GameManager.Instance.actorList[0].transform.position, shootPos, true);
         pos = ConvertObjToViewPos(shootPos);
 
         if (isInScreen) {
@@ -571,7 +571,7 @@ public class ArrowItem : MonoBehaviour {
                         if (Ball.Instance.Catcher.teamType == E_TeamType.Player) {
                             // A player catcher with the default actor type gets the protect
                             // prompt; any other player actor is prompted to dunk.
-                            if (Ball.Instance.Catcher.actorType == default(EActorType)) {
+                            if (Ball.Instance.Catcher.actorType == default(E_ActorType)) {
                                 TutorProtect();
                             }
                             else {

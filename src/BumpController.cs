@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using _Scripts.UI._UIBase;
+using CsvDataUtil = _Scripts.CsvDataUtil;
 
 /// <summary>
 /// Drives one actor's turning, forward speed and knockback each physics step, and resolves

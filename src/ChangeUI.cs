@@ -1,4 +1,5 @@
 using UnityEngine;
+using _Scripts.CsvData;
 using _Scripts.CsvDataUtil;
 
 /// <summary>

@@ -7,7 +7,6 @@ using Object = UnityEngine.Object;
 using UnityEngine.Rendering;
 using DG.Tweening;
 using _Scripts.UI._UIBase;
-using _Scripts.CsvDataUtil.Model;
 
 public static class FSMUtils
 {
@@ -109,5 +108,13 @@ public static class FSMUtils
     public static Vector2 ToVector2(this Vector3 _Origin)
     {
         return new Vector2(_Origin.x, _Origin.z);
+    }
+
+    /// <summary>
+    /// Drops the height: the same point at y = 0.
+    /// </summary>
+    public static Vector3 Flat(this Vector3 _Origin)
+    {
+        return new Vector3(_Origin.x, 0, _Origin.z);
     }
 }

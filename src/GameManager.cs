@@ -283,7 +283,7 @@ public class GameManager : MonoBehaviour
 
     void InitExp()
     {
-        exp = LocalDataManager.GetLocalData(LocalDataType.Exp);
+        exp = LocalDataManager.GetLocalData(LocalDataType.Exp, 0);
         currentRank = fakeRankManager.GetPlayerRank();
         rankData = CsvUtils.GetRankByScore(exp);
     }
@@ -323,7 +323,7 @@ public class GameManager : MonoBehaviour
 
             // This refreshes exp, rank and rankData once per player. The result is the same as
             // InitExp.
-            exp = LocalDataManager.GetLocalData(LocalDataType.Exp);
+            exp = LocalDataManager.GetLocalData(LocalDataType.Exp, 0);
             currentRank = fakeRankManager.GetPlayerRank();
             rankData = CsvUtils.GetRankByScore(exp);
 
@@ -721,8 +721,8 @@ public class GameManager : MonoBehaviour
     public void UpdateScene() {
         sceneRewardMap.Clear();
         int sceneNum = LocalDataManager.GetLocalData(LocalDataType.sceneNum, -1);
-        int bigProgress = LocalDataManager.GetLocalData(LocalDataType.sceneLoopNum);
-        int litProgress = LocalDataManager.GetLocalData(LocalDataType.sceneProgress);
+        int bigProgress = LocalDataManager.GetLocalData(LocalDataType.sceneLoopNum, 0);
+        int litProgress = LocalDataManager.GetLocalData(LocalDataType.sceneProgress, 0);
         int levelMax = CsvUtils.GetProgressMax(bigProgress);
         int taskLevel = LocalDataManager.GetLocalData(LocalDataType.TaskLevel, 1);
         List<int> allScene = CsvUtils.GetInventoryKey(E_InventoryType.Scene);

@@ -1,5 +1,4 @@
 using System;
-using com.selbedex;
 using _Scripts.CsvDataUtil;
 using _Scripts.UI;
 using _Scripts.UI._UIBase;

@@ -34,5 +34,8 @@ public enum E_ModeStateType
     Playoff,
     League,
     Bonus,
+    Score,
+    Normal = Game,
+    GAMEING = Game,
 
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using com.selbedex;
+using _Scripts.CsvData;
 using _Scripts.CsvDataUtil;
 using _Scripts.UI;
 using _Scripts.UI._UIBase;

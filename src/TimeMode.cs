@@ -1,5 +1,6 @@
 using _Scripts.CsvData;
 using _Scripts.CsvDataUtil;
+using _Scripts.UI;
 using _Scripts.UI._UIBase;
 using System;
 using UnityEngine;

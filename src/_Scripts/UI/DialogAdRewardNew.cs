@@ -2,7 +2,6 @@ using UnityEngine;
 using _Scripts.CsvData;
 using _Scripts.CsvDataUtil;
 using _Scripts.UI._UIBase;
-using _Scripts.Enum;
 
 namespace _Scripts.UI
 {

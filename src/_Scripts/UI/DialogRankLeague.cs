@@ -1,4 +1,5 @@
 using UnityEngine;
+using _Scripts.UI._UIBase;
 
 namespace _Scripts.UI {
 	/// <summary>

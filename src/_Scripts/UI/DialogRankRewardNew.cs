@@ -40,7 +40,7 @@ namespace _Scripts.UI
             }
             else
             {
-                LeagueConfig leagueInfo = CsvUtils.GetLeagueConfigNew(level);
+                LeagueConfigNew leagueInfo = CsvUtils.GetLeagueConfigNew(level);
                 string levelType = leagueInfo.stepName;
                 labelInfo.gameObject.SetActive(false);
                 advObj.SetActive(true);

@@ -1,5 +1,4 @@
 using _Scripts.CsvData;
-using _Scripts.Util;
 using _Scripts.CsvDataUtil;
 using System;
 using System.Collections.Generic;

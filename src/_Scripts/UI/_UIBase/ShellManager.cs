@@ -164,6 +164,11 @@ namespace _Scripts.UI._UIBase
             return allowClick;
         }
 
+        public bool ProposeClick()
+        {
+            return ProposeClick(null);
+        }
+
         /// <summary>
         /// Same throttle with a caller-chosen interval and no collider exemption.
         /// </summary>
@@ -604,6 +609,14 @@ namespace _Scripts.UI._UIBase
                 dialog.Set();
                 dialog.Show();
             }
+        }
+
+        /// <summary>
+        /// The rank table with no match result (scores -1).
+        /// </summary>
+        public void ShowDialogRankShow()
+        {
+            ShowDialogRankShow(null, true, -1, -1);
         }
 
         public void ShowDialogRankShow(Action action, bool isWin, int _score0, int _score1)

@@ -1,0 +1,86 @@
+// The start: does the part of Unity that loads the game's one scene and runs its frame loop, and no more.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            int frames = 600;
+            string save = Path.Combine(AppContext.BaseDirectory, "save");
+            foreach (string arg in args)
+            {
+                int n;
+                if (int.TryParse(arg, out n)) frames = n;
+                else save = Path.GetFullPath(arg);
+            }
+            Console.WriteLine("save folder: " + save);
+            LoadScene(save);
+            Engine.Step(frames);
+            Engine.Quit();
+            Console.WriteLine("ran " + Engine.frameCount + " frames");
+            return 0;
+        }
+
+        // Loads the scene: its objects in the order their Awake and Start must run (GameManager first),
+        // and the data fields the scene sets on them.
+        public static void LoadScene(string persistentDataPath)
+        {
+            Engine.NewScene(persistentDataPath);
+
+            GameObject gm = Engine.CreateSceneObject("GameManager");
+            gm.AddComponent<GameManager>();
+            gm.AddComponent<FxManager>();
+            gm.AddComponent<ModeStateManager>();
+            gm.AddComponent<StatusManager>();
+            gm.AddComponent<FakeRankManager>().asset = Resources.Load<TextAsset>("data/FakeName");
+            gm.AddComponent<RagdollManager>();
+
+            Engine.CreateSceneObject("Platform").AddComponent<Platform>();
+
+            AudioManager audio = Engine.CreateSceneObject("AudioManager").AddComponent<AudioManager>();
+            audio.soundIds = (SoundIds[])Enum.GetValues(typeof(SoundIds));
+            audio.audioSources = new AudioSource[audio.soundIds.Length];
+            for (int i = 0; i < audio.soundIds.Length; i++)
+            {
+                GameObject source = Engine.CreateSceneObject(audio.soundIds[i].ToString(), audio.transform);
+                audio.audioSources[i] = source.AddComponent<AudioSource>();
+            }
+
+            GameObject camera = Engine.CreateSceneObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            Engine.CreateSceneObject("GameCamera").AddComponent<GameCamera>();
+
+            Engine.CreateSceneObject("UI Root").AddComponent<_Scripts.UI._UIBase.ShellManager>();
+
+            Engine.CreateSceneObject("PointManager").AddComponent<PointManager>();
+            AnimationPos dunkCurves = Engine.CreateSceneObject("AnimationPos").AddComponent<AnimationPos>();
+            dunkCurves.threeArry = Curves(6);
+            dunkCurves.fiveArry = Curves(10);
+            dunkCurves.threeGirlArry = Curves(2);
+            dunkCurves.fiveGirlArry = Curves(2);
+            ShotAnimationPos shotCurves = Engine.CreateSceneObject("ShotAnimationPos").AddComponent<ShotAnimationPos>();
+            shotCurves.ArryX = Curves(3);
+            shotCurves.ArryZ = Curves(3);
+            Engine.CreateSceneObject("TutorMananger").AddComponent<TutorMananger>();
+            Engine.CreateSceneObject("FakeManager").AddComponent<FakeManager>();
+            Engine.CreateSceneObject("UnlockManager").AddComponent<UnlockManager>();
+            Engine.CreateSceneObject("BgManager").AddComponent<BgManager>();
+        }
+
+        // The motion curves the scene holds: a straight run of one unit a second.
+        static AnimationCurve[] Curves(int count)
+        {
+            AnimationCurve[] curves = new AnimationCurve[count];
+            for (int i = 0; i < count; i++)
+            {
+                curves[i] = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+            }
+            return curves;
+        }
+    }
+}

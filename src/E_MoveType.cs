@@ -1,0 +1,18 @@
+/// <summary>
+/// Movement state of an actor. In a frontal clash the higher state wins (BumpController.OnBump);
+/// only Idle, Hold, Runing and Sprinting can clash, so a runner beats the ball holder (and can steal
+/// the ball) and a sprinter beats a runner.
+/// </summary>
+public enum E_MoveType
+{
+    Idle,
+    Hold,
+    Runing,
+    Sprinting,
+    Shot,
+    Dunk,
+    Bump,
+    Fly,
+    Win,
+    Lose,
+}

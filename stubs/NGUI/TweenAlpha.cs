@@ -1,0 +1,34 @@
+// Stand-in for NGUI TweenAlpha: tweens the alpha of the widget or panel on its object from -> to.
+using UnityEngine;
+
+public class TweenAlpha : UITweener
+{
+	public float from = 1f;
+	public float to = 1f;
+
+	UIRect mRect;
+
+	UIRect rect
+	{
+		get
+		{
+			if (mRect == null)
+			{
+				UIRect[] rects = GetComponents<UIRect>();
+				mRect = rects.Length > 0 ? rects[0] : GetComponent<UIWidget>();
+			}
+			return mRect;
+		}
+	}
+
+	public float value
+	{
+		get { return rect != null ? rect.alpha : 1f; }
+		set { if (rect != null) rect.alpha = value; }
+	}
+
+	protected override void OnUpdate (float factor, bool isFinished)
+	{
+		value = Mathf.Lerp(from, to, factor);
+	}
+}

@@ -1,0 +1,6 @@
+// Stand-in for NGUI UIAnchor: anchoring does nothing here.
+using UnityEngine;
+
+public class UIAnchor : MonoBehaviour
+{
+}

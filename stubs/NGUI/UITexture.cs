@@ -1,0 +1,4 @@
+// Stand-in for NGUI UITexture: a widget showing a texture (mainTexture/material held by UIWidget).
+public class UITexture : UIBasicSprite
+{
+}
