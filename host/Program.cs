@@ -1,6 +1,8 @@
 // The start: does the part of Unity that loads the game's one scene and runs its frame loop, and no more.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using _Scripts.UI._UIBase;
 using UnityEngine;
 
 namespace Host
@@ -11,15 +13,22 @@ namespace Host
         {
             int frames = 600;
             string save = Path.Combine(AppContext.BaseDirectory, "save");
+            List<string> steps = new List<string>();
             foreach (string arg in args)
             {
                 int n;
                 if (int.TryParse(arg, out n)) frames = n;
+                else if (arg.Contains(":") || arg == "show") steps.Add(arg);
                 else save = Path.GetFullPath(arg);
             }
             Console.WriteLine("save folder: " + save);
             LoadScene(save);
             Engine.Step(frames);
+            foreach (string step in steps)
+            {
+                if (Engine.quitRequested) break;
+                Script.Run(step);
+            }
             Engine.Quit();
             Console.WriteLine("ran " + Engine.frameCount + " frames");
             return 0;
@@ -55,7 +64,13 @@ namespace Host
             camera.AddComponent<Camera>();
             Engine.CreateSceneObject("GameCamera").AddComponent<GameCamera>();
 
-            Engine.CreateSceneObject("UI Root").AddComponent<_Scripts.UI._UIBase.ShellManager>();
+            ShellManager shell = Engine.CreateSceneObject("UI Root").AddComponent<ShellManager>();
+            // Overlays the scene keeps hidden until the game shows them.
+            shell.shotItem.gameObject.SetActive(false);
+            shell.bannerBg.SetActive(false);
+            shell.adObj.SetActive(false);
+            shell.boxObj.SetActive(false);
+            shell.unlock.gameObject.SetActive(false);
 
             Engine.CreateSceneObject("PointManager").AddComponent<PointManager>();
             AnimationPos dunkCurves = Engine.CreateSceneObject("AnimationPos").AddComponent<AnimationPos>();

@@ -7,8 +7,6 @@ namespace UnityEngine
 
         public static bool isPlaying { get { return true; } }
 
-        public static bool isEditor { get { return false; } }
-
         public static string persistentDataPath { get; internal set; } = System.IO.Path.Combine(System.AppContext.BaseDirectory, "persistent");
 
         public static void Quit()

@@ -19,7 +19,5 @@ namespace UnityEngine
                     Engine.EnabledChanged(mb);
             }
         }
-
-        public bool isActiveAndEnabled { get { return enabledField && go != null && go.activeInHierarchy; } }
     }
 }

@@ -7,15 +7,9 @@ namespace UnityEngine
 
         public static void Log(object message) { Engine.Write(Text(message)); }
 
-        public static void Log(object message, Object context) { Log(message); }
-
         public static void LogWarning(object message) { Engine.Write("Warning: " + Text(message)); }
 
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-
         public static void LogError(object message) { Engine.Write("Error: " + Text(message)); }
-
-        public static void LogError(object message, Object context) { LogError(message); }
 
         // Printed like Unity's console: the exception and the game's part of its stack (the stand-in's reflection call frames left out).
         public static void LogException(System.Exception exception)

@@ -143,14 +143,14 @@ namespace UnityEngine
             Time.Advance();
         }
 
-        // OnApplicationFocus(false) and OnApplicationQuit on every live MonoBehaviour, then PlayerPrefs are saved.
+        // OnApplicationFocus(false) and OnApplicationQuit on every live MonoBehaviour (awake, on an active object), then PlayerPrefs are saved.
         public static void Quit()
         {
             foreach (var mb in behaviours.ToArray())
-                if (!mb.destroyed)
+                if (!mb.destroyed && mb.awakened && mb.go.activeCache)
                     Call(mb, MessageTable.For(mb.GetType()).OnApplicationFocus, new object[] { false });
             foreach (var mb in behaviours.ToArray())
-                if (!mb.destroyed)
+                if (!mb.destroyed && mb.awakened && mb.go.activeCache)
                     Call(mb, MessageTable.For(mb.GetType()).OnApplicationQuit, null);
             PlayerPrefs.Save();
         }

@@ -36,8 +36,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         public bool activeSelf { get { return selfActive; } }
 
         public bool activeInHierarchy { get { return !destroyed && ComputeActive(); } }

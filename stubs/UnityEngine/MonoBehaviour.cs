@@ -23,21 +23,6 @@ namespace UnityEngine
                     i.cancelled = true;
         }
 
-        public void CancelInvoke(string methodName)
-        {
-            foreach (var i in Engine.invokes)
-                if (i.owner == (object)this && i.methodName == methodName)
-                    i.cancelled = true;
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            foreach (var i in Engine.invokes)
-                if (i.owner == (object)this && i.methodName == methodName && !i.cancelled)
-                    return true;
-            return false;
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (go == null || !go.activeInHierarchy)
@@ -51,29 +36,11 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == (object)this)
-                routine.done = true;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in Engine.coroutines)
-                if (co.owner == (object)this && co.routine == routine)
-                    co.done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in Engine.coroutines)
                 if (co.owner == (object)this)
                     co.done = true;
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -74,6 +74,21 @@ namespace UnityEngine
             return null;
         }
 
+        // Every live component of the type on active objects, in creation order (the host's and tests' view of the scene).
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = new System.Collections.Generic.List<Object>();
+            foreach (var go in Engine.objects)
+            {
+                if (go.destroyed || !go.activeInHierarchy)
+                    continue;
+                foreach (var c in go.components)
+                    if (!c.destroyed && type.IsInstanceOfType(c))
+                        found.Add(c);
+            }
+            return found.ToArray();
+        }
+
         internal static bool IsNull(Object o)
         {
             return ReferenceEquals(o, null) || o.destroyed;

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         internal const double FrameSeconds = 1.0 / 60.0;
         internal static double clock;
-        static double unscaledClock;
         static double realClock;
         static float frameDelta = (float)FrameSeconds;
 
@@ -14,8 +13,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; } = (float)FrameSeconds;
 
         public static float time { get { return (float)clock; } }
-
-        public static float unscaledTime { get { return (float)unscaledClock; } }
 
         public static float realtimeSinceStartup { get { return (float)realClock; } }
 
@@ -27,7 +24,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            clock = unscaledClock = realClock = 0;
+            clock = realClock = 0;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
@@ -41,7 +38,6 @@ namespace UnityEngine
             frameDelta = (float)scaled;
             unscaledDeltaTime = (float)FrameSeconds;
             clock += scaled;
-            unscaledClock += FrameSeconds;
             realClock += FrameSeconds;
             frameCount++;
         }

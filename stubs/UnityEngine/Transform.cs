@@ -26,14 +26,7 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root { get { return parentT == null ? this : parentT.root; } }
-
         public int childCount { get { return children.Count; } }
-
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
-        }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -160,11 +153,6 @@ namespace UnityEngine
             return rotation * d;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
         public void LookAt(Vector3 worldPosition)
         {
             LookAt(worldPosition, Vector3.up);
@@ -175,16 +163,6 @@ namespace UnityEngine
             Vector3 d = worldPosition - position;
             if (d.sqrMagnitude > 1e-12f)
                 rotation = Quaternion.LookRotation(d, worldUp);
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
         }
 
         public void Translate(Vector3 translation, Space relativeTo)
@@ -205,12 +183,6 @@ namespace UnityEngine
             else
                 rotation = q * rotation;
         }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        }
-
         static Vector3 Divide(Vector3 a, Vector3 b)
         {
             return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);

@@ -1,0 +1,100 @@
+// The player's input to the start, given on the command line after the frame count:
+//   tap:Type.Method[=arg]   a button tap: SendMessage to the newest active component of that class
+//   wait:N                  step N frames
+//   key:Escape              the phone's back key (or any KeyCode) for one frame
+//   touch:x,y  drag:x,y  up:x,y   the finger down, moving and lifted at a screen point
+//   collide:Object,Other    the contact the engine reports: OnCollisionEnter on Object from Other
+//   trigger:Object,Other    OnTriggerEnter on Object with Other's collider
+//   show                    print the active menu, the open dialogs and their labels
+using System;
+using System.Linq;
+using _Scripts.UI._UIBase;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Script
+    {
+        public static void Run(string step)
+        {
+            int colon = step.IndexOf(':');
+            string verb = colon < 0 ? step : step.Substring(0, colon);
+            string rest = colon < 0 ? "" : step.Substring(colon + 1);
+            Console.WriteLine("> " + step);
+            switch (verb)
+            {
+                case "tap": Tap(rest); Engine.Step(); break;
+                case "wait": Engine.Step(int.Parse(rest)); break;
+                case "key": Input.TapKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); Engine.Step(); break;
+                case "touch": Input.SetTouch(Point(rest), true); Engine.Step(); break;
+                case "drag": Input.SetTouch(Point(rest), true); Engine.Step(); break;
+                case "up": Input.SetTouch(Point(rest), false); Engine.Step(); break;
+                case "collide": Contact(rest, "OnCollisionEnter"); Engine.Step(); break;
+                case "trigger": Contact(rest, "OnTriggerEnter"); Engine.Step(); break;
+                case "show": Show(); break;
+                default: Console.WriteLine("unknown step: " + step); break;
+            }
+        }
+
+        static Vector3 Point(string xy)
+        {
+            string[] p = xy.Split(',');
+            return new Vector3(float.Parse(p[0]), float.Parse(p[1]), 0);
+        }
+
+        public static MonoBehaviour Find(string type)
+        {
+            return UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)).Cast<MonoBehaviour>()
+                .LastOrDefault(b => b.GetType().Name == type && b.gameObject.activeInHierarchy);
+        }
+
+        static void Tap(string call)
+        {
+            string arg = null;
+            int eq = call.IndexOf('=');
+            if (eq >= 0) { arg = call.Substring(eq + 1); call = call.Substring(0, eq); }
+            int dot = call.LastIndexOf('.');
+            MonoBehaviour target = Find(call.Substring(0, dot));
+            if (target == null) { Console.WriteLine("no active " + call.Substring(0, dot)); return; }
+            int n;
+            if (arg == null) target.gameObject.SendMessage(call.Substring(dot + 1));
+            else if (int.TryParse(arg, out n)) target.gameObject.SendMessage(call.Substring(dot + 1), n);
+            else target.gameObject.SendMessage(call.Substring(dot + 1), arg);
+        }
+
+        static void Contact(string names, string message)
+        {
+            string[] p = names.Split(',');
+            GameObject self = GameObject.Find(p[0]), other = GameObject.Find(p[1]);
+            if (self == null || other == null) { Console.WriteLine("not found: " + names); return; }
+            if (message == "OnCollisionEnter") self.SendMessage(message, new Collision(other));
+            else self.SendMessage(message, other.GetComponent<Collider>());
+        }
+
+        static void Show()
+        {
+            ShellManager shell = ShellManager.Instance;
+            Console.WriteLine("menu: " + (shell.activeMenu == null ? "-" : shell.activeMenu.GetType().Name));
+            if (shell.activeMenu != null) Labels(shell.activeMenu.transform);
+            foreach (UIDialog dialog in UnityEngine.Object.FindObjectsOfType(typeof(UIDialog)).Cast<UIDialog>())
+            {
+                if (!dialog.gameObject.activeInHierarchy) continue;
+                Console.WriteLine("dialog: " + dialog.GetType().Name);
+                Labels(dialog.transform);
+            }
+        }
+
+        // The texts of the active labels below t (reading, not making, components).
+        static void Labels(Transform t)
+        {
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Transform child = t.GetChild(i);
+                if (!child.gameObject.activeSelf) continue;
+                foreach (UILabel label in child.GetComponents<UILabel>())
+                    if (label.text != "") Console.WriteLine("  " + child.name + " = " + label.text);
+                Labels(child);
+            }
+        }
+    }
+}
