@@ -219,6 +219,7 @@ public class GameManager : MonoBehaviour
         Invoke("HideFake", 1);
         dirObj0 = Instantiate(Resources.Load("Misc/playerDir")) as GameObject;
         dirObj0.SetActive(false);
+        dirObj = dirObj0;
         dirObj1 = Instantiate(Resources.Load("Misc/playerDir1")) as GameObject;
         dirObj1.SetActive(false);
         footObj0 = Instantiate(Resources.Load("Misc/ballShape0")) as GameObject;

@@ -7,6 +7,8 @@ namespace UnityEngine
 
         public void Play()
         {
+            if (!isPlaying)
+                Debug.Log("[audio] play " + name);
             isPlaying = true;
         }
 

@@ -9,9 +9,9 @@ namespace Game.Tests
     // Loads the game's scene as the start does, with a fresh save folder for each test.
     public static class TestScene
     {
-        public static string Load(int frames = 60)
+        public static string Load(int frames = 60, string save = null)
         {
-            string save = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            save = save ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Host.Program.LoadScene(save);
             Engine.Step(frames);
             return save;
