@@ -79,8 +79,8 @@ namespace Host
             dunkCurves.threeGirlArry = Curves(2);
             dunkCurves.fiveGirlArry = Curves(2);
             ShotAnimationPos shotCurves = Engine.CreateSceneObject("ShotAnimationPos").AddComponent<ShotAnimationPos>();
-            shotCurves.ArryX = Curves(3);
-            shotCurves.ArryZ = Curves(3);
+            shotCurves.ArryX = Curves(12);
+            shotCurves.ArryZ = Curves(12);
             Engine.CreateSceneObject("TutorMananger").AddComponent<TutorMananger>();
             Engine.CreateSceneObject("FakeManager").AddComponent<FakeManager>();
             Engine.CreateSceneObject("UnlockManager").AddComponent<UnlockManager>();
