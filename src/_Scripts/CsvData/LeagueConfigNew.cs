@@ -1,37 +1,13 @@
 namespace _Scripts.CsvData
 {
 	/// <summary>
-	/// League config per league level CSV
+	/// League config per league level CSV: the columns of LeagueConfig it fills, and the AI score per step
 	/// </summary>
-	public class LeagueConfigNew
+	public class LeagueConfigNew : LeagueConfig
 	{
-		/// <summary>
-		/// League level
-		/// </summary>
-		public int id;
-		/// <summary>
-		/// League name
-		/// </summary>
-		public string stepName;
-		/// <summary>
-		/// Hours per AI score step
-		/// </summary>
-		public int growCycle;
 		/// <summary>
 		/// AI score per step
 		/// </summary>
 		public int integral;
-		/// <summary>
-		/// Cap on AI score growth
-		/// </summary>
-		public int upperlimit;
-		/// <summary>
-		/// Diamonds per star won
-		/// </summary>
-		public int winreward;
-		/// <summary>
-		/// Diamonds per loss
-		/// </summary>
-		public int losereward;
 	}
 }
