@@ -68,7 +68,7 @@ namespace UnityEngine
                     result = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                     break;
                 case "getModel":
-                    result = "Pixel 4a";
+                    result = "Android phone";
                     break;
                 case "getPhoneMemory":
                     result = 3000L;
