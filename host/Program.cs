@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using _Scripts.UI;
 using _Scripts.UI._UIBase;
 using UnityEngine;
 
@@ -40,13 +41,36 @@ namespace Host
         {
             Engine.NewScene(persistentDataPath);
 
+            // What the prefabs hold that the jobs read: the shop menus' header tab, the four court
+            // models of the court shop, the key's pickup trigger and the global leaderboard's row height.
+            string[] shops = { "ShopRoleMenu", "ShopBallMenu", "ShopSceneMenu" };
+            for (int i = 0; i < shops.Length; i++)
+            {
+                ShellMenu shop = Resources.Load<ShellMenu>("UI/Menu/" + shops[i]);
+                shop.headerType = E_HeaderType.ShopHeader;
+                shop.headerIndex = i;
+            }
+            ShopSceneMenu courts = Resources.Load<ShopSceneMenu>("UI/Menu/ShopSceneMenu");
+            courts.sceneList = new List<GameObject>();
+            for (int i = 1; i <= 4; i++)
+                courts.sceneList.Add(courts.transform.Find("court0" + i).gameObject);
+            Resources.Load<Key>("Misc/keyObj");
+            Resources.Load<DialogRank>("UI/Dialog/DialogRank").wrapContent.itemSize = 110;
+
+            // All six components are on the object before their Awake runs, as in the scene.
             GameObject gm = Engine.CreateSceneObject("GameManager");
-            gm.AddComponent<GameManager>();
+            gm.SetActive(false);
+            GameManager manager = gm.AddComponent<GameManager>();
+            // The shadow projectors cast the actors' layer; the shop's one sits on "ShopRoot".
+            manager.shopRoot.name = "ShopRoot";
+            manager.shadow.shadowCasterLayer = 1 << HelpUtil.actorLayer;
+            manager.shopRoot.gameObject.AddComponent<CharacterShadowTest>().shadowCasterLayer = 1 << HelpUtil.actorLayer;
             gm.AddComponent<FxManager>();
             gm.AddComponent<ModeStateManager>();
             gm.AddComponent<StatusManager>();
             gm.AddComponent<FakeRankManager>().asset = Resources.Load<TextAsset>("data/FakeName");
             gm.AddComponent<RagdollManager>();
+            gm.SetActive(true);
 
             Engine.CreateSceneObject("Platform").AddComponent<Platform>();
 

@@ -5,6 +5,7 @@
 //   touch:x,y  drag:x,y  up:x,y   the finger down, moving and lifted at a screen point
 //   collide:Object,Other    the contact the engine reports: OnCollisionEnter on Object from Other
 //   trigger:Object,Other    OnTriggerEnter on Object with Other's collider
+//   press:Object            a finger pressed on an NGUI object and lifted (OnPress true, then false)
 //   show                    print the active menu, the open dialogs and their labels
 using System;
 using System.Linq;
@@ -31,6 +32,7 @@ namespace Host
                 case "up": Input.SetTouch(Point(rest), false); Engine.Step(); break;
                 case "collide": Contact(rest, "OnCollisionEnter"); Engine.Step(); break;
                 case "trigger": Contact(rest, "OnTriggerEnter"); Engine.Step(); break;
+                case "press": Press(rest); break;
                 case "show": Show(); break;
                 default: Console.WriteLine("unknown step: " + step); break;
             }
@@ -69,6 +71,16 @@ namespace Host
             if (self == null || other == null) { Console.WriteLine("not found: " + names); return; }
             if (message == "OnCollisionEnter") self.SendMessage(message, new Collision(other));
             else self.SendMessage(message, other.GetComponent<Collider>());
+        }
+
+        static void Press(string name)
+        {
+            GameObject target = GameObject.Find(name);
+            if (target == null) { Console.WriteLine("not found: " + name); return; }
+            target.SendMessage("OnPress", true);
+            Engine.Step();
+            target.SendMessage("OnPress", false);
+            Engine.Step();
         }
 
         static void Show()
