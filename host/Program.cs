@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using _Scripts.CsvData;
 using _Scripts.UI;
 using _Scripts.UI._UIBase;
 using UnityEngine;
@@ -19,11 +20,12 @@ namespace Host
             {
                 int n;
                 if (int.TryParse(arg, out n)) frames = n;
-                else if (arg.Contains(":") || arg == "show") steps.Add(arg);
+                else if (arg.Contains(":") || arg == "show" || arg == "play") steps.Add(arg);
                 else save = Path.GetFullPath(arg);
             }
             Console.WriteLine("save folder: " + save);
             LoadScene(save);
+            new GameObject("Physics").AddComponent<Contacts>();
             Engine.Step(frames);
             foreach (string step in steps)
             {
@@ -56,6 +58,14 @@ namespace Host
                 courts.sceneList.Add(courts.transform.Find("court0" + i).gameObject);
             Resources.Load<Key>("Misc/keyObj");
             Resources.Load<DialogRank>("UI/Dialog/DialogRank").wrapContent.itemSize = 110;
+            // Each role's model (child 0 of its prefab) has the ball bone and the head the dunk camera follows.
+            Csv csv = new Csv();
+            foreach (int role in csv.KeysOfBasicRole())
+            {
+                Transform model = Resources.Load<GameObject>("Actor/" + csv.GetBasicRole(role).resource).transform.GetChild(0);
+                model.Find("Basketball");
+                model.Find("Bip001 Head");
+            }
 
             // All six components are on the object before their Awake runs, as in the scene.
             GameObject gm = Engine.CreateSceneObject("GameManager");
@@ -86,17 +96,29 @@ namespace Host
             GameObject camera = Engine.CreateSceneObject("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
-            Engine.CreateSceneObject("GameCamera").AddComponent<GameCamera>();
+            camera.AddComponent<GameCamera>();
 
             ShellManager shell = Engine.CreateSceneObject("UI Root").AddComponent<ShellManager>();
             // Overlays the scene keeps hidden until the game shows them.
             shell.shotItem.gameObject.SetActive(false);
+            shell.shotItem.curve = Curves(3);
             shell.bannerBg.SetActive(false);
             shell.adObj.SetActive(false);
             shell.boxObj.SetActive(false);
             shell.unlock.gameObject.SetActive(false);
 
-            Engine.CreateSceneObject("PointManager").AddComponent<PointManager>();
+            // The court: the player team's spawn points in its own half (it dunks past z 405), the
+            // opponents' mirrored, and the key spots; all in place before PointManager wakes.
+            GameObject points = Engine.CreateSceneObject("PointManager");
+            points.SetActive(false);
+            PointManager pointManager = points.AddComponent<PointManager>();
+            Vector3[] spawns = { new Vector3(0, 0, -60), new Vector3(-70, 0, -120), new Vector3(70, 0, -120), new Vector3(-130, 0, -200), new Vector3(130, 0, -200) };
+            for (int i = 0; i < 10; i++)
+                pointManager.point1.transform.Find("Point" + i).position = i < 5 ? spawns[i] : -spawns[i - 5];
+            pointManager.keyRoot.transform.Find("Point8").position = new Vector3(-90, 0, 150);
+            pointManager.keyRoot.transform.Find("Point13").position = new Vector3(90, 0, 250);
+            pointManager.keyRoot.transform.Find("Point11").position = new Vector3(-90, 0, 300);
+            points.SetActive(true);
             AnimationPos dunkCurves = Engine.CreateSceneObject("AnimationPos").AddComponent<AnimationPos>();
             dunkCurves.threeArry = Curves(6);
             dunkCurves.fiveArry = Curves(10);

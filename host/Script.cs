@@ -1,6 +1,8 @@
 // The player's input to the start, given on the command line after the frame count:
 //   tap:Type.Method[=arg]   a button tap: SendMessage to the newest active component of that class
 //   wait:N                  step N frames
+//   until:Type              step frames until a component of that class is active (at most 20000)
+//   play                    play the match out: Continue on each half-time card, until the end banner
 //   key:Escape              the phone's back key (or any KeyCode) for one frame
 //   touch:x,y  drag:x,y  up:x,y   the finger down, moving and lifted at a screen point
 //   collide:Object,Other    the contact the engine reports: OnCollisionEnter on Object from Other
@@ -26,6 +28,9 @@ namespace Host
             {
                 case "tap": Tap(rest); Engine.Step(); break;
                 case "wait": Engine.Step(int.Parse(rest)); break;
+                case "until":
+                    for (int i = 0; i < 20000 && Find(rest) == null && !Engine.quitRequested; i++) Engine.Step();
+                    break;
                 case "key": Input.TapKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); Engine.Step(); break;
                 case "touch": Input.SetTouch(Point(rest), true); Engine.Step(); break;
                 case "drag": Input.SetTouch(Point(rest), true); Engine.Step(); break;
@@ -33,6 +38,7 @@ namespace Host
                 case "collide": Contact(rest, "OnCollisionEnter"); Engine.Step(); break;
                 case "trigger": Contact(rest, "OnTriggerEnter"); Engine.Step(); break;
                 case "press": Press(rest); break;
+                case "play": Play(); break;
                 case "show": Show(); break;
                 default: Console.WriteLine("unknown step: " + step); break;
             }
@@ -71,6 +77,21 @@ namespace Host
             if (self == null || other == null) { Console.WriteLine("not found: " + names); return; }
             if (message == "OnCollisionEnter") self.SendMessage(message, new Collision(other));
             else self.SendMessage(message, other.GetComponent<Collider>());
+        }
+
+        static void Play()
+        {
+            for (int i = 0; i < 100000 && Find("DialogScore1") == null && !Engine.quitRequested; i++)
+            {
+                MonoBehaviour halfTime = Find("DialogScoreInGame");
+                if (halfTime != null)
+                {
+                    Engine.Step(30);
+                    halfTime.gameObject.SendMessage("CloseAction");
+                    while (halfTime != null && halfTime.gameObject.activeInHierarchy && !Engine.quitRequested) Engine.Step();
+                }
+                Engine.Step();
+            }
         }
 
         static void Press(string name)
