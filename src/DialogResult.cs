@@ -265,7 +265,7 @@ public class DialogResult : UIDialog {
 
     private void ShowDialogAd(int index)
     {
-        ShellManager.Instance.ShowDialogAdReward(index,0);
+        ShellManager.Instance.ShowDialogAdReward(index == 0 ? HelpUtil.RoleAdId : HelpUtil.BallAdId, index);
 
         HideAd();
 

@@ -1,0 +1,295 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using _Scripts.UI;
+using _Scripts.UI._UIBase;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The modes and result screens the fixed switches route away from (issue 12): each is opened
+    // by the call the other switch value would make, and its handlers are tapped.
+    public class LegacyTests
+    {
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        // A league match in play (tutorial done), as StartNewMenu's start button opens it.
+        static void StartMatch()
+        {
+            TestScene.Load();
+            LocalDataManager.SetLocalData(LocalDataType.Tutor, true);
+            ShellManager.Instance.menuMap[E_MenuType.StartNewMenu].SendMessage("StartAction");
+            Until(() => !ShellManager.Instance.tran.gameObject.activeSelf);
+            Assert.IsType<GameMenu>(ShellManager.Instance.activeMenu);
+        }
+
+        // What ModeStateManager.Init does in its branch for the given mode: makes it current.
+        static T UseMode<T>(E_ModeStateType type, int num, int time) where T : ModeState
+        {
+            ModeStateManager manager = GameManager.Instance.modeManager;
+            var map = (Dictionary<E_ModeStateType, ModeState>)typeof(ModeStateManager).GetField("modeMap", Private).GetValue(manager);
+            ModeState mode = map[type];
+            manager.type = type;
+            mode.gameTypeNum = num;
+            mode.gameTypeTime = time;
+            typeof(ModeStateManager).GetField("current", Private).SetValue(manager, mode);
+            mode.Init();
+            return (T)mode;
+        }
+
+        // The end of a dunk as the game delivers it (GameManager.OnExitDunkAction). Workaround: the
+        // host's scene holds a second ModeStateManager (GameManager.Awake's GetComponent made the
+        // first before LoadScene added its own), whose handler has no mode; it is skipped.
+        static void EndDunk(Actor actor)
+        {
+            foreach (System.Action<Actor> handler in GameManager.Instance.OnExitDunkAction.GetInvocationList())
+            {
+                if (handler.Target is ModeStateManager && handler.Target != GameManager.Instance.modeManager) continue;
+                handler(actor);
+            }
+        }
+
+        // Steps frames until done holds (a fade, a dismiss or a count-up has ended), so the match
+        // behind the dialogs runs no longer than the screens need.
+        static void Until(System.Func<bool> done)
+        {
+            for (int i = 0; i < 900 && !done(); i++) Engine.Step(1);
+            Assert.True(done());
+        }
+
+        // Until the dialog has gone and the screen transition it started has ended.
+        static void Closed<T>() where T : UIDialog
+        {
+            Until(() => Dialog<T>() == null && !ShellManager.Instance.tran.gameObject.activeSelf);
+        }
+
+        static T Dialog<T>() where T : UIDialog
+        {
+            return Object.FindObjectsOfType(typeof(T)).Cast<T>().LastOrDefault(d => d.gameObject.activeInHierarchy);
+        }
+
+        static Actor Player()
+        {
+            return GameManager.Instance.actorList.First(a => a.teamType == E_TeamType.Player);
+        }
+
+        static Actor Enemy()
+        {
+            return GameManager.Instance.actorList.First(a => a.teamType != E_TeamType.Player);
+        }
+
+        [Fact]
+        public void TimeModeRoundWinGoesThroughScoreAndTimeModeToTheNextRound()
+        {
+            StartMatch();
+            LocalDataManager.SetLocalData(LocalDataType.Exp, 8);
+            GameManager.Instance.exp = 8;
+            GameManager.Instance.rankData = _Scripts.CsvDataUtil.CsvUtils.GetRankByScore(8);
+            TimeMode mode = UseMode<TimeMode>(E_ModeStateType.Time, 4, 60);
+            int money = LocalDataManager.GetLocalData(LocalDataType.Money, 0);
+            EndDunk(Player());
+            Engine.Step(2);
+            Dialog<DialogScoreInGame>().CloseAction();
+            Closed<DialogScoreInGame>();
+            GameManager.Instance.gameTime = 61;
+            Engine.Step(2);
+
+            DialogScore score = Dialog<DialogScore>();
+            Assert.Equal("1", score.labelScore0.text);
+            Assert.Equal("0", score.labelScore1.text);
+            Assert.Equal("CONTINUE", score.labelButton.text);
+            Assert.Equal(11, LocalDataManager.GetLocalData(LocalDataType.Exp, 0));
+
+            score.ContinueAction();
+            Engine.Step(2);
+            DialogTimeMode result = Dialog<DialogTimeMode>();
+            Assert.Equal("+3", result.labelNum.text);
+            Engine.Step(400);
+            Assert.Equal("Bronze", result.labelLevel.text);
+            Assert.Equal("1/10", result.labelInfo.text);
+            Assert.Equal(money + 10, LocalDataManager.GetLocalData(LocalDataType.Money, 0));
+            Assert.Equal((money + 10).ToString(), result.upLabelMoney.text);
+
+            result.DoubleAction();
+            Engine.Step(200);
+            Assert.Equal(14, LocalDataManager.GetLocalData(LocalDataType.Exp, 0));
+            Assert.Equal("4/10", result.labelInfo.text);
+            Assert.Equal("+6", result.labelNum.text);
+
+            result.CloseAction();
+            Engine.Step(2);
+            DialogTimeWay way = Dialog<DialogTimeWay>();
+            Assert.Equal("1 : 0", way.player[0].labelScore.text);
+            way.CloseAction();
+            Closed<DialogTimeWay>();
+            Assert.Equal(1, mode.quarter);
+            Assert.Equal(GameManager.Instance.modeManager.timeModeRole[1], GameManager.Instance.skinIdEnemy);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void TimeModeLossOffersTheRematchByVideoWithTwentySecondsLeft()
+        {
+            StartMatch();
+            UseMode<TimeMode>(E_ModeStateType.Time, 4, 60);
+            EndDunk(Enemy());
+            Engine.Step(2);
+            Dialog<DialogScoreInGame>().CloseAction();
+            Closed<DialogScoreInGame>();
+            GameManager.Instance.gameTime = 61;
+            Engine.Step(2);
+
+            DialogScore score = Dialog<DialogScore>();
+            Assert.Equal("NO THANKS", score.labelButton.text);
+            Assert.True(score.retryObj.activeSelf);
+            Assert.False(score.buttonContinue.activeSelf);
+            score.RetryAction();
+            Closed<DialogScore>();
+            Assert.True(GameManager.Instance.watchAdInTimeMode);
+            Assert.InRange(GameManager.Instance.gameTime, 40f, 45f);
+        }
+
+        [Fact]
+        public void SeriesRunsThroughRematchAndFiveGameToTheResultAndFreeSkin()
+        {
+            StartMatch();
+            LocalDataManager.SetLocalData(LocalDataType.Exp, 0);
+            GameMode mode = UseMode<GameMode>(E_ModeStateType.Game, 5, 60);
+            ModeStateManager manager = GameManager.Instance.modeManager;
+
+            EndDunk(Player());
+            Engine.Step(2);
+            DialogFiveGame five = Dialog<DialogFiveGame>();
+            Assert.True(five.winObj.activeSelf);
+            Assert.Equal("+3", five.labelStar.text);
+            Assert.Equal(3, LocalDataManager.GetLocalData(LocalDataType.Exp, 0));
+            Engine.Step(200);
+            five.CloseAction();
+            Closed<DialogFiveGame>();
+            Assert.False(GameManager.Instance.isFive);
+
+            EndDunk(Enemy());
+            Engine.Step(2);
+            Assert.Equal(1, manager.GetGameNum());
+            DialogRematch rematch = Dialog<DialogRematch>();
+            rematch.RetryAction();
+            Closed<DialogRematch>();
+            Assert.Equal(2, manager.GetGameNum());
+
+            for (int i = 0; i < 3; i++)
+            {
+                EndDunk(Player());
+                Engine.Step(2);
+                Dialog<DialogFiveGame>().CloseAction();
+                Closed<DialogFiveGame>();
+            }
+            EndDunk(Player());
+            Until(() => Dialog<DialogResult>() != null);
+            DialogResult result = Dialog<DialogResult>();
+            Assert.Equal(1, LocalDataManager.GetLocalData(LocalDataType.FiveWin, 0));
+            Assert.Equal(1, LocalDataManager.GetLocalData(LocalDataType.WinNumForAd, 0));
+            Assert.True(LocalDataManager.GetLocalData(LocalDataType.AdFlag0, false));
+            DialogAdReward reward = Dialog<DialogAdReward>();
+            Assert.Equal("GET FREE SKIN", reward.labelName.text);
+            reward.WatchAD();
+            Engine.Step(5);
+            Assert.Equal(HelpUtil.RoleAdId, LocalDataManager.GetInventoryId(E_InventoryType.Role));
+        }
+
+        // The older dialogs no code opens: made as ShellManager makes the others (prefab under the
+        // popup root, then Set and Show by the caller).
+        static T Open<T>() where T : UIDialog
+        {
+            GameObject obj = (GameObject)Object.Instantiate(Resources.Load("UI/Dialog/" + typeof(T).Name));
+            obj.transform.parent = ShellManager.Instance.transform.Find("popup");
+            return obj.GetComponent<T>();
+        }
+
+        [Fact]
+        public void LeagueModeResultGivesTheLevelSkinAndTimesFiveByVideo()
+        {
+            StartMatch();
+            LocalDataManager.SetLocalData(LocalDataType.TaskLevel, 3);
+            int money = LocalDataManager.GetLocalData(LocalDataType.Money, 0);
+            int stars = LocalDataManager.GetLocalData(LocalDataType.LeagueExp, 0);
+            ShellManager.Instance.ShowDialogLeagueMode(null, true, 3, 1);
+            Engine.Step(2);
+
+            DialogLeagueMode league = Dialog<DialogLeagueMode>();
+            Assert.Equal("3", league.labelScore0.text);
+            Assert.Equal("+ 2", league.labelRewardNum[0].text);
+            Assert.Equal("+ 10", league.labelRewardNum[1].text);
+            DialogAdReward reward = Dialog<DialogAdReward>();
+            Assert.Equal("GET FREE SKIN", reward.labelName.text);
+            reward.WatchAD();
+            Engine.Step(5);
+            Assert.Equal(3, LocalDataManager.GetInventoryId(E_InventoryType.Role));
+            Assert.True(LocalDataManager.IsHaveInventory(E_InventoryType.Role, 3));
+
+            league.AdAction();
+            Engine.Step(20);
+            Assert.NotNull(Dialog<DialogRankShowNew>());
+            Assert.Equal("+ 10", league.labelRewardNum[0].text);
+            Assert.Equal("+ 50", league.labelRewardNum[1].text);
+            Assert.Equal(money + 40, LocalDataManager.GetLocalData(LocalDataType.Money, 0));
+            Assert.Equal(stars + 8, LocalDataManager.GetLocalData(LocalDataType.LeagueExp, 0));
+
+            league.CloseAction();
+            Closed<DialogLeagueMode>();
+            Assert.IsType<StartNewMenu>(ShellManager.Instance.activeMenu);
+        }
+
+        [Fact]
+        public void RankShowPromotesFirstPlaceAndTheRankScreensOpen()
+        {
+            StartMatch();
+            LocalDataManager.SetLocalData(LocalDataType.LeagueExp, 999);
+            ShellManager.Instance.ShowDialogRankShow();
+            Engine.Step(90);
+            DialogRankShowNew show = Dialog<DialogRankShowNew>();
+            Assert.Equal(2, LocalDataManager.GetLocalData(LocalDataType.LeagueLevel, 1));
+            Assert.Equal(HelpUtil.leagueNumNew + 8, show.table.transform.childCount);
+            show.CloseAction();
+            Engine.Step(2);
+            Assert.NotNull(Dialog<DialogRankRewardNew>());
+
+            int money = LocalDataManager.GetLocalData(LocalDataType.Money, 0);
+            ShellManager.Instance.ShowDialogRankReward(1, 2, 1, 100);
+            DialogRankReward reward = Dialog<DialogRankReward>();
+            Assert.Equal(money + 100, LocalDataManager.GetLocalData(LocalDataType.Money, 0));
+            Assert.Equal("+100", reward.labelNum.text);
+            Assert.StartsWith("Advance to the [Silver league] as the 1st", reward.labelInfo.text);
+            reward.CloseAction();
+            Engine.Step(2);
+            Assert.NotNull(Dialog<DialogGetMoney>());
+
+            DialogRankLeagueNew table = Open<DialogRankLeagueNew>();
+            table.Set();
+            table.Show();
+            Engine.Step(2);
+            Assert.Equal(HelpUtil.leagueNumNew + 8, table.table.transform.childCount);
+        }
+
+        [Fact]
+        public void StartMenuSavesTheNameAndOpensInfoAndCountry()
+        {
+            TestScene.Load();
+            ShellManager shell = ShellManager.Instance;
+            // SetActiveMenu(StartMenu) as it runs when Platform.GetVersion30() is 0.
+            typeof(ShellManager).GetMethod("showActiveMenu", Private).Invoke(shell, new object[] { shell.menuMap[E_MenuType.StartMenu] });
+            Engine.Step(2);
+            StartMenu menu = Assert.IsType<StartMenu>(shell.activeMenu);
+
+            menu.labelPlayerName.text = "Ann";
+            menu.SendMessage("OnChangeName");
+            Assert.Equal("Ann", LocalDataManager.GetLocalData(LocalDataType.PlayerName, "Player"));
+            menu.SendMessage("InfoAction");
+            Engine.Step(2);
+            Assert.NotNull(Dialog<DialogInfo>());
+            menu.SendMessage("CountryAction");
+            Engine.Step(2);
+            Assert.NotNull(Dialog<DialogCountry>());
+        }
+    }
+}
