@@ -109,6 +109,8 @@ namespace Host
             ShellManager shell = ShellManager.Instance;
             Console.WriteLine("menu: " + (shell.activeMenu == null ? "-" : shell.activeMenu.GetType().Name));
             if (shell.activeMenu != null) Labels(shell.activeMenu.transform);
+            ShellMenu top = shell.menuMap[E_MenuType.TopMenu];
+            if (top.gameObject.activeInHierarchy) { Console.WriteLine("top bar:"); Labels(top.transform); }
             foreach (UIDialog dialog in UnityEngine.Object.FindObjectsOfType(typeof(UIDialog)).Cast<UIDialog>())
             {
                 if (!dialog.gameObject.activeInHierarchy) continue;

@@ -105,7 +105,10 @@ namespace UnityEngine
                             continue;
                         if (f.GetValue(c) != null)
                             continue;
-                        object v = Make(c.transform, f.FieldType, f.Name);
+                        // Each filled field gets its own holder child, as a prefab's widgets sit in their own nodes,
+                        // so a filled object's parent is never the component's object itself.
+                        Transform holder = Holds(f.FieldType) ? MakeChild(c.transform, f.Name + " holder").transform : c.transform;
+                        object v = Make(holder, f.FieldType, f.Name);
                         if (v != null)
                             f.SetValue(c, v);
                     }
@@ -144,6 +147,15 @@ namespace UnityEngine
                 return asset;
             }
             return null;
+        }
+
+        static bool Holds(Type type)
+        {
+            if (type.IsArray)
+                return IsSceneType(type.GetElementType());
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                return IsSceneType(type.GetGenericArguments()[0]);
+            return IsSceneType(type);
         }
 
         static bool IsFilled(Type type)
