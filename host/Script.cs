@@ -1,5 +1,6 @@
 // The player's input to the start, given on the command line after the frame count:
-//   tap:Type.Method[=arg]   a button tap: SendMessage to the newest active component of that class
+//   tap:Type.Method[=arg]   a button tap: SendMessage to the newest active component of that class;
+//                           with several args (a,b,c) the method of that name and count is called
 //   wait:N                  step N frames
 //   until:Type              step frames until a component of that class is active (at most 20000)
 //   play                    play the match out: Continue on each half-time card, until the end banner
@@ -8,9 +9,11 @@
 //   collide:Object,Other    the contact the engine reports: OnCollisionEnter on Object from Other
 //   trigger:Object,Other    OnTriggerEnter on Object with Other's collider
 //   press:Object            a finger pressed on an NGUI object and lifted (OnPress true, then false)
+//   swipe:Object,dx,dy      a finger pressed on an NGUI object, dragged by dx,dy in 10 steps, lifted
 //   show                    print the active menu, the open dialogs and their labels
 using System;
 using System.Linq;
+using System.Reflection;
 using _Scripts.UI._UIBase;
 using UnityEngine;
 
@@ -37,7 +40,8 @@ namespace Host
                 case "up": Input.SetTouch(Point(rest), false); Engine.Step(); break;
                 case "collide": Contact(rest, "OnCollisionEnter"); Engine.Step(); break;
                 case "trigger": Contact(rest, "OnTriggerEnter"); Engine.Step(); break;
-                case "press": Press(rest); break;
+                case "press": Press(rest, 0, 0); break;
+                case "swipe": { string[] p = rest.Split(','); Press(p[0], float.Parse(p[1]), float.Parse(p[2])); } break;
                 case "play": Play(); break;
                 case "show": Show(); break;
                 default: Console.WriteLine("unknown step: " + step); break;
@@ -64,10 +68,25 @@ namespace Host
             int dot = call.LastIndexOf('.');
             MonoBehaviour target = Find(call.Substring(0, dot));
             if (target == null) { Console.WriteLine("no active " + call.Substring(0, dot)); return; }
+            string method = call.Substring(dot + 1);
             int n;
-            if (arg == null) target.gameObject.SendMessage(call.Substring(dot + 1));
-            else if (int.TryParse(arg, out n)) target.gameObject.SendMessage(call.Substring(dot + 1), n);
-            else target.gameObject.SendMessage(call.Substring(dot + 1), arg);
+            if (arg != null && arg.Contains(",")) Call(target, method, arg.Split(','));
+            else if (arg == null) target.gameObject.SendMessage(method);
+            else if (int.TryParse(arg, out n)) target.gameObject.SendMessage(method, n);
+            else target.gameObject.SendMessage(method, arg);
+        }
+
+        // A call with several arguments, each converted to the parameter's type ("null" for none).
+        static void Call(MonoBehaviour target, string name, string[] args)
+        {
+            MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .First(m => m.Name == name && m.GetParameters().Length == args.Length);
+            ParameterInfo[] types = method.GetParameters();
+            object[] values = new object[args.Length];
+            for (int i = 0; i < args.Length; i++)
+                values[i] = args[i] == "null" ? null : types[i].ParameterType.IsEnum
+                    ? Enum.Parse(types[i].ParameterType, args[i]) : Convert.ChangeType(args[i], types[i].ParameterType);
+            method.Invoke(target, values);
         }
 
         static void Contact(string names, string message)
@@ -94,12 +113,21 @@ namespace Host
             }
         }
 
-        static void Press(string name)
+        // NGUI's press and drag events, with the event camera and position NGUI gives them.
+        static void Press(string name, float dx, float dy)
         {
             GameObject target = GameObject.Find(name);
             if (target == null) { Console.WriteLine("not found: " + name); return; }
+            UICamera.currentCamera = Camera.main;
+            UICamera.lastEventPosition = new Vector2(360, 640);
             target.SendMessage("OnPress", true);
             Engine.Step();
+            for (int i = 0; dx != 0 || dy != 0 ? i < 10 : false; i++)
+            {
+                UICamera.lastEventPosition += new Vector2(dx / 10, dy / 10);
+                target.SendMessage("OnDrag", new Vector2(dx / 10, dy / 10));
+                Engine.Step();
+            }
             target.SendMessage("OnPress", false);
             Engine.Step();
         }
