@@ -1,6 +1,6 @@
 // The player's input to the start, given on the command line after the frame count:
-//   tap:Type.Method[=arg]   a button tap: SendMessage to the newest active component of that class;
-//                           with several args (a,b,c) the method of that name and count is called
+//   tap:Type.Method[=a,b]   a button tap: SendMessage to the newest active component of that class;
+//                           with arguments, its method of that name and count is called with them
 //   wait:N                  step N frames
 //   until:Type              step frames until a component of that class is active (at most 20000)
 //   play                    play the match out: Continue on each half-time card, until the end banner
@@ -69,14 +69,11 @@ namespace Host
             MonoBehaviour target = Find(call.Substring(0, dot));
             if (target == null) { Console.WriteLine("no active " + call.Substring(0, dot)); return; }
             string method = call.Substring(dot + 1);
-            int n;
-            if (arg != null && arg.Contains(",")) Call(target, method, arg.Split(','));
-            else if (arg == null) target.gameObject.SendMessage(method);
-            else if (int.TryParse(arg, out n)) target.gameObject.SendMessage(method, n);
-            else target.gameObject.SendMessage(method, arg);
+            if (arg == null) target.gameObject.SendMessage(method);
+            else Call(target, method, arg.Split(','));
         }
 
-        // A call with several arguments, each converted to the parameter's type ("null" for none).
+        // A call with arguments, each converted to the parameter's type ("null" for none).
         static void Call(MonoBehaviour target, string name, string[] args)
         {
             MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
