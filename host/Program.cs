@@ -96,7 +96,13 @@ namespace Host
             GameObject camera = Engine.CreateSceneObject("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
-            camera.AddComponent<GameCamera>();
+            GameCamera gameCamera = camera.AddComponent<GameCamera>();
+            // The camera's rig stands apart from the camera, which follows its points: the match
+            // camera 200 above and 250 behind the player.
+            GameObject rig = Engine.CreateSceneObject("CameraRig");
+            gameCamera.CameraBehaviour = rig.AddComponent<CameraBehaviour>();
+            rig.transform.Find("3RDCamera/3RDPos").localPosition = new Vector3(0, 200, -250);
+            rig.transform.Find("3RDCamera/3RDDir").localPosition = new Vector3(0, 0, 100);
 
             ShellManager shell = Engine.CreateSceneObject("UI Root").AddComponent<ShellManager>();
             // Overlays the scene keeps hidden until the game shows them.

@@ -125,7 +125,7 @@ namespace Host
                 target.SendMessage("OnDrag", new Vector2(dx / 10, dy / 10));
                 Engine.Step();
             }
-            target.SendMessage("OnPress", false);
+            if (target.activeInHierarchy) target.SendMessage("OnPress", false);
             Engine.Step();
         }
 
@@ -135,7 +135,8 @@ namespace Host
             Console.WriteLine("menu: " + (shell.activeMenu == null ? "-" : shell.activeMenu.GetType().Name));
             if (shell.activeMenu != null) Labels(shell.activeMenu.transform);
             ShellMenu top = shell.menuMap[E_MenuType.TopMenu];
-            if (top.gameObject.activeInHierarchy) { Console.WriteLine("top bar:"); Labels(top.transform); }
+            if (top.Controller.gameObject.activeInHierarchy) { Console.WriteLine("top bar:"); Labels(top.transform); }
+            if (shell.unlock.gameObject.activeInHierarchy) { Console.WriteLine("unlock:"); Labels(shell.unlock.transform); }
             foreach (UIDialog dialog in UnityEngine.Object.FindObjectsOfType(typeof(UIDialog)).Cast<UIDialog>())
             {
                 if (!dialog.gameObject.activeInHierarchy) continue;
