@@ -44,7 +44,7 @@ namespace Host
             Engine.NewScene(persistentDataPath);
 
             // What the prefabs hold that the jobs read: the shop menus' header tab, the four court
-            // models of the court shop, the key's pickup trigger and the global leaderboard's row height.
+            // models of the court shop, the key's pickup trigger, the global leaderboard's row height and the newer league result's layout.
             string[] shops = { "ShopRoleMenu", "ShopBallMenu", "ShopSceneMenu" };
             for (int i = 0; i < shops.Length; i++)
             {
@@ -58,6 +58,7 @@ namespace Host
                 courts.sceneList.Add(courts.transform.Find("court0" + i).gameObject);
             Resources.Load<Key>("Misc/keyObj");
             Resources.Load<DialogRank>("UI/Dialog/DialogRank").wrapContent.itemSize = 110;
+            Resources.Load<DialogResultProgress>("UI/Dialog/DialogResultProgressNew").isNewDialog = true;
             // Each role's model (child 0 of its prefab) has the ball bone and the head the dunk camera follows.
             Csv csv = new Csv();
             foreach (int role in csv.KeysOfBasicRole())

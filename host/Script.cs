@@ -1,5 +1,6 @@
 // The player's input to the start, given on the command line after the frame count:
-//   tap:Type.Method[=a,b]   a button tap: SendMessage to the newest active component of that class;
+//   tap:Type.Method[=a,b]   a button tap: SendMessage to the newest active component of that class
+//                           (Type#n: the n-th of them);
 //                           with arguments, its method of that name and count is called with them
 //   wait:N                  step N frames
 //   until:Type              step frames until a component of that class is active (at most 20000)
@@ -54,10 +55,16 @@ namespace Host
             return new Vector3(float.Parse(p[0]), float.Parse(p[1]), 0);
         }
 
+        // The newest active component of the class, or with "Type#n" the n-th (from 1) in creation order.
         public static MonoBehaviour Find(string type)
         {
-            return UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)).Cast<MonoBehaviour>()
-                .LastOrDefault(b => b.GetType().Name == type && b.gameObject.activeInHierarchy);
+            int hash = type.IndexOf('#');
+            string name = hash < 0 ? type : type.Substring(0, hash);
+            MonoBehaviour[] found = UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)).Cast<MonoBehaviour>()
+                .Where(b => b.GetType().Name == name && b.gameObject.activeInHierarchy).ToArray();
+            if (hash < 0) return found.LastOrDefault();
+            int n = int.Parse(type.Substring(hash + 1));
+            return n >= 1 && n <= found.Length ? found[n - 1] : null;
         }
 
         static void Tap(string call)
