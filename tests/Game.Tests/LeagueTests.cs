@@ -10,19 +10,9 @@ namespace Game.Tests
 {
     public class LeagueTests
     {
-        // Loads the scene; until the host adds the GameManager object's components before GameManager.Awake,
-        // GM's own FakeRankManager is a second one without the scene's name list, so it gets it here.
         static string Load(string save = null)
         {
-            save = TestScene.Load(0, save);
-            GameManager.Instance.fakeRankManager.asset = Resources.Load<TextAsset>("data/FakeName");
-            Engine.Step(60);
-            return save;
-        }
-
-        static T Active<T>() where T : MonoBehaviour
-        {
-            return (T)Host.Script.Find(typeof(T).Name);
+            return TestScene.Load(60, save);
         }
 
         static long HoursAgo(double hours)
@@ -43,10 +33,10 @@ namespace Game.Tests
             LocalDataManager.SetLocalData(LocalDataType.LeagueLevel, 3);
             LocalDataManager.SetLocalData(LocalDataType.LeagueExp, 41);
             LocalDataManager.SetLocalDataLong(LocalDataType.LeagueTime, HoursAgo(0.5));
-            Active<StartNewMenu>().SendMessage("RankAction");
+            TestScene.Open<StartNewMenu>().SendMessage("RankAction");
             Engine.Step(60);
 
-            DialogRankLeagueNewNew dialog = Active<DialogRankLeagueNewNew>();
+            DialogRankLeagueNewNew dialog = TestScene.Open<DialogRankLeagueNewNew>();
             Assert.Matches(@"^\d\dh\d\dm$", dialog.labelTime.text);
             RankGroupItem gold = dialog.GetComponentsInChildren<RankGroupItem>().Single(g => g.labelName.text == "Gold");
             RankGroupItemChild[] rows = gold.GetComponentsInChildren<RankGroupItemChild>();
@@ -103,16 +93,16 @@ namespace Game.Tests
             Engine.Quit();
 
             Load(save);
-            Assert.Equal("+200", Active<DialogRankRewardNew>().labelNum.text);
+            Assert.Equal("+200", TestScene.Open<DialogRankRewardNew>().labelNum.text);
             Assert.Equal(200, LocalDataManager.GetLocalData(LocalDataType.Money, 0));
             Assert.Equal(1, LocalDataManager.GetLocalData(LocalDataType.LeagueLevel, 0));
             Assert.Equal(0, LocalDataManager.GetLocalData(LocalDataType.LeagueExp, -1));
             Assert.Equal(DateTime.Now.Ticks / HelpUtil.leagueRefreshTime, LocalDataManager.GetLocalDataLong(LocalDataType.LeagueTime) / HelpUtil.leagueRefreshTime);
             Assert.Equal(9, LocalDataManager.GetIntArray(LocalDataType.LeagueName).Length);
 
-            Active<DialogRankRewardNew>().CloseAction();
+            TestScene.Open<DialogRankRewardNew>().CloseAction();
             Engine.Step(5);
-            Assert.Equal("+200", Active<DialogGetMoney>().labelInfo.text);
+            Assert.Equal("+200", TestScene.Open<DialogGetMoney>().labelInfo.text);
             Assert.Equal(200, LocalDataManager.GetLocalData(LocalDataType.Money, 0));
         }
 
@@ -131,7 +121,7 @@ namespace Game.Tests
             GameManager.Instance.fakeRankManager.InitLeague();
             Engine.Step(5);
 
-            Assert.Null(Active<DialogRankRewardNew>());
+            Assert.Null(TestScene.Open<DialogRankRewardNew>());
             Assert.Equal(0, LocalDataManager.GetLocalData(LocalDataType.Money, 0));
             Assert.Equal(first ? 1 : 3, LocalDataManager.GetLocalData(LocalDataType.LeagueLevel, 0));
             Assert.Equal(first ? 0 : 70, LocalDataManager.GetLocalData(LocalDataType.LeagueExp, 0));
@@ -146,7 +136,7 @@ namespace Game.Tests
             ((GameObject)Resources.Load("UI/Dialog/DialogRank")).GetComponent<DialogRank>().wrapContent.itemSize = 110;
             ShellManager.Instance.ShowDialogRank();
             Engine.Step(1);
-            DialogRank dialog = Active<DialogRank>();
+            DialogRank dialog = TestScene.Open<DialogRank>();
             RankItem top = dialog.GetComponentsInChildren<RankItem>().First(r => r.labelRank.text == "1");
             Assert.Contains(top.labelName.text, Names());
 
@@ -165,7 +155,7 @@ namespace Game.Tests
             Load();
             ShellManager.Instance.ShowDialogCountry();
             Engine.Step(5);
-            DialogCountry dialog = Active<DialogCountry>();
+            DialogCountry dialog = TestScene.Open<DialogCountry>();
             CountryItem[] items = dialog.GetComponentsInChildren<CountryItem>();
             Assert.Equal(20, items.Length);
             CountryItem seven = items.Single(i => i.GetComponent<UISprite>().spriteName == "UI_main_country_7");
@@ -173,11 +163,11 @@ namespace Game.Tests
             dialog.CloseAction();
             Engine.Step(60);
 
-            Assert.Null(Active<DialogCountry>());
+            Assert.Null(TestScene.Open<DialogCountry>());
             Assert.Equal(7, LocalDataManager.GetLocalData(LocalDataType.PlayerFlag, 0));
             ShellManager.Instance.ShowDialogRankLeague();
             Engine.Step(5);
-            RankGroupItemChild own = Active<DialogRankLeagueNewNew>().GetComponentsInChildren<RankGroupItemChild>().First(r => r.labelName.text == "Player");
+            RankGroupItemChild own = TestScene.Open<DialogRankLeagueNewNew>().GetComponentsInChildren<RankGroupItemChild>().First(r => r.labelName.text == "Player");
             Assert.Equal("UI_flag_7", own.spriteFlag.spriteName);
         }
 
@@ -190,13 +180,13 @@ namespace Game.Tests
             LocalDataManager.SetLocalData(LocalDataType.LeagueLevel, 6);
             ShellManager.Instance.ShowDialogInfo();
             Engine.Step(5);
-            DialogInfo info = Active<DialogInfo>();
+            DialogInfo info = TestScene.Open<DialogInfo>();
             Assert.Equal("110", info.labelNum.text);
             Assert.Equal("Gold II", info.labelLevel.text);
 
             ShellManager.Instance.ShowDialogInfo1();
             Engine.Step(5);
-            DialogInfo1 info1 = Active<DialogInfo1>();
+            DialogInfo1 info1 = TestScene.Open<DialogInfo1>();
             Assert.Equal(240f, info1.bg.transform.localPosition.y);
             Assert.Equal(195f, info1.fxObj.transform.localPosition.y);
         }

@@ -38,16 +38,10 @@ namespace Game.Tests
             return (T)mode;
         }
 
-        // The end of a dunk as the game delivers it (GameManager.OnExitDunkAction). Workaround: the
-        // host's scene holds a second ModeStateManager (GameManager.Awake's GetComponent made the
-        // first before LoadScene added its own), whose handler has no mode; it is skipped.
+        // The end of a dunk as the game delivers it.
         static void EndDunk(Actor actor)
         {
-            foreach (System.Action<Actor> handler in GameManager.Instance.OnExitDunkAction.GetInvocationList())
-            {
-                if (handler.Target is ModeStateManager && handler.Target != GameManager.Instance.modeManager) continue;
-                handler(actor);
-            }
+            GameManager.Instance.OnExitDunkAction(actor);
         }
 
         // Steps frames until done holds (a fade, a dismiss or a count-up has ended), so the match
@@ -61,12 +55,7 @@ namespace Game.Tests
         // Until the dialog has gone and the screen transition it started has ended.
         static void Closed<T>() where T : UIDialog
         {
-            Until(() => Dialog<T>() == null && !ShellManager.Instance.tran.gameObject.activeSelf);
-        }
-
-        static T Dialog<T>() where T : UIDialog
-        {
-            return Object.FindObjectsOfType(typeof(T)).Cast<T>().LastOrDefault(d => d.gameObject.activeInHierarchy);
+            Until(() => TestScene.Open<T>() == null && !ShellManager.Instance.tran.gameObject.activeSelf);
         }
 
         static Actor Player()
@@ -90,12 +79,12 @@ namespace Game.Tests
             int money = LocalDataManager.GetLocalData(LocalDataType.Money, 0);
             EndDunk(Player());
             Engine.Step(2);
-            Dialog<DialogScoreInGame>().CloseAction();
+            TestScene.Open<DialogScoreInGame>().CloseAction();
             Closed<DialogScoreInGame>();
             GameManager.Instance.gameTime = 61;
             Engine.Step(2);
 
-            DialogScore score = Dialog<DialogScore>();
+            DialogScore score = TestScene.Open<DialogScore>();
             Assert.Equal("1", score.labelScore0.text);
             Assert.Equal("0", score.labelScore1.text);
             Assert.Equal("CONTINUE", score.labelButton.text);
@@ -103,7 +92,7 @@ namespace Game.Tests
 
             score.ContinueAction();
             Engine.Step(2);
-            DialogTimeMode result = Dialog<DialogTimeMode>();
+            DialogTimeMode result = TestScene.Open<DialogTimeMode>();
             Assert.Equal("+3", result.labelNum.text);
             Engine.Step(400);
             Assert.Equal("Bronze", result.labelLevel.text);
@@ -119,7 +108,7 @@ namespace Game.Tests
 
             result.CloseAction();
             Engine.Step(2);
-            DialogTimeWay way = Dialog<DialogTimeWay>();
+            DialogTimeWay way = TestScene.Open<DialogTimeWay>();
             Assert.Equal("1 : 0", way.player[0].labelScore.text);
             way.CloseAction();
             Closed<DialogTimeWay>();
@@ -135,12 +124,12 @@ namespace Game.Tests
             UseMode<TimeMode>(E_ModeStateType.Time, 4, 60);
             EndDunk(Enemy());
             Engine.Step(2);
-            Dialog<DialogScoreInGame>().CloseAction();
+            TestScene.Open<DialogScoreInGame>().CloseAction();
             Closed<DialogScoreInGame>();
             GameManager.Instance.gameTime = 61;
             Engine.Step(2);
 
-            DialogScore score = Dialog<DialogScore>();
+            DialogScore score = TestScene.Open<DialogScore>();
             Assert.Equal("NO THANKS", score.labelButton.text);
             Assert.True(score.retryObj.activeSelf);
             Assert.False(score.buttonContinue.activeSelf);
@@ -160,7 +149,7 @@ namespace Game.Tests
 
             EndDunk(Player());
             Engine.Step(2);
-            DialogFiveGame five = Dialog<DialogFiveGame>();
+            DialogFiveGame five = TestScene.Open<DialogFiveGame>();
             Assert.True(five.winObj.activeSelf);
             Assert.Equal("+3", five.labelStar.text);
             Assert.Equal(3, LocalDataManager.GetLocalData(LocalDataType.Exp, 0));
@@ -172,7 +161,7 @@ namespace Game.Tests
             EndDunk(Enemy());
             Engine.Step(2);
             Assert.Equal(1, manager.GetGameNum());
-            DialogRematch rematch = Dialog<DialogRematch>();
+            DialogRematch rematch = TestScene.Open<DialogRematch>();
             rematch.RetryAction();
             Closed<DialogRematch>();
             Assert.Equal(2, manager.GetGameNum());
@@ -181,16 +170,16 @@ namespace Game.Tests
             {
                 EndDunk(Player());
                 Engine.Step(2);
-                Dialog<DialogFiveGame>().CloseAction();
+                TestScene.Open<DialogFiveGame>().CloseAction();
                 Closed<DialogFiveGame>();
             }
             EndDunk(Player());
-            Until(() => Dialog<DialogResult>() != null);
-            DialogResult result = Dialog<DialogResult>();
+            Until(() => TestScene.Open<DialogResult>() != null);
+            DialogResult result = TestScene.Open<DialogResult>();
             Assert.Equal(1, LocalDataManager.GetLocalData(LocalDataType.FiveWin, 0));
             Assert.Equal(1, LocalDataManager.GetLocalData(LocalDataType.WinNumForAd, 0));
             Assert.True(LocalDataManager.GetLocalData(LocalDataType.AdFlag0, false));
-            DialogAdReward reward = Dialog<DialogAdReward>();
+            DialogAdReward reward = TestScene.Open<DialogAdReward>();
             Assert.Equal("GET FREE SKIN", reward.labelName.text);
             reward.WatchAD();
             Engine.Step(5);
@@ -216,11 +205,11 @@ namespace Game.Tests
             ShellManager.Instance.ShowDialogLeagueMode(null, true, 3, 1);
             Engine.Step(2);
 
-            DialogLeagueMode league = Dialog<DialogLeagueMode>();
+            DialogLeagueMode league = TestScene.Open<DialogLeagueMode>();
             Assert.Equal("3", league.labelScore0.text);
             Assert.Equal("+ 2", league.labelRewardNum[0].text);
             Assert.Equal("+ 10", league.labelRewardNum[1].text);
-            DialogAdReward reward = Dialog<DialogAdReward>();
+            DialogAdReward reward = TestScene.Open<DialogAdReward>();
             Assert.Equal("GET FREE SKIN", reward.labelName.text);
             reward.WatchAD();
             Engine.Step(5);
@@ -229,7 +218,7 @@ namespace Game.Tests
 
             league.AdAction();
             Engine.Step(20);
-            Assert.NotNull(Dialog<DialogRankShowNew>());
+            Assert.NotNull(TestScene.Open<DialogRankShowNew>());
             Assert.Equal("+ 10", league.labelRewardNum[0].text);
             Assert.Equal("+ 50", league.labelRewardNum[1].text);
             Assert.Equal(money + 40, LocalDataManager.GetLocalData(LocalDataType.Money, 0));
@@ -247,22 +236,22 @@ namespace Game.Tests
             LocalDataManager.SetLocalData(LocalDataType.LeagueExp, 999);
             ShellManager.Instance.ShowDialogRankShow();
             Engine.Step(90);
-            DialogRankShowNew show = Dialog<DialogRankShowNew>();
+            DialogRankShowNew show = TestScene.Open<DialogRankShowNew>();
             Assert.Equal(2, LocalDataManager.GetLocalData(LocalDataType.LeagueLevel, 1));
             Assert.Equal(HelpUtil.leagueNumNew + 8, show.table.transform.childCount);
             show.CloseAction();
             Engine.Step(2);
-            Assert.NotNull(Dialog<DialogRankRewardNew>());
+            Assert.NotNull(TestScene.Open<DialogRankRewardNew>());
 
             int money = LocalDataManager.GetLocalData(LocalDataType.Money, 0);
             ShellManager.Instance.ShowDialogRankReward(1, 2, 1, 100);
-            DialogRankReward reward = Dialog<DialogRankReward>();
+            DialogRankReward reward = TestScene.Open<DialogRankReward>();
             Assert.Equal(money + 100, LocalDataManager.GetLocalData(LocalDataType.Money, 0));
             Assert.Equal("+100", reward.labelNum.text);
             Assert.StartsWith("Advance to the [Silver league] as the 1st", reward.labelInfo.text);
             reward.CloseAction();
             Engine.Step(2);
-            Assert.NotNull(Dialog<DialogGetMoney>());
+            Assert.NotNull(TestScene.Open<DialogGetMoney>());
 
             DialogRankLeagueNew table = Open<DialogRankLeagueNew>();
             table.Set();
@@ -286,10 +275,10 @@ namespace Game.Tests
             Assert.Equal("Ann", LocalDataManager.GetLocalData(LocalDataType.PlayerName, "Player"));
             menu.SendMessage("InfoAction");
             Engine.Step(2);
-            Assert.NotNull(Dialog<DialogInfo>());
+            Assert.NotNull(TestScene.Open<DialogInfo>());
             menu.SendMessage("CountryAction");
             Engine.Step(2);
-            Assert.NotNull(Dialog<DialogCountry>());
+            Assert.NotNull(TestScene.Open<DialogCountry>());
         }
     }
 }

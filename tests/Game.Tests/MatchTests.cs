@@ -14,11 +14,6 @@ namespace Game.Tests
         static ShellManager SM { get { return ShellManager.Instance; } }
         static GameMenu Menu { get { return (GameMenu)SM.menuMap[E_MenuType.GameMenu]; } }
 
-        static T Open<T>() where T : MonoBehaviour
-        {
-            return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().LastOrDefault(b => b.gameObject.activeInHierarchy);
-        }
-
         static void Load(bool tutorDone)
         {
             TestScene.Load();
@@ -28,7 +23,7 @@ namespace Game.Tests
         // The Play button, then frames until the match menu is in and the VS card (if any) is gone.
         static void Play(bool tap = true)
         {
-            if (tap) Open<StartNewMenu>().gameObject.SendMessage("StartAction");
+            if (tap) TestScene.Open<StartNewMenu>().gameObject.SendMessage("StartAction");
             for (int i = 0; i < 600 && !(SM.activeMenu is GameMenu && !SM.tran.gameObject.activeSelf); i++) Engine.Step();
         }
 
@@ -54,13 +49,13 @@ namespace Game.Tests
 
         static void Continue()
         {
-            Open<DialogScoreInGame>().gameObject.SendMessage("CloseAction");
+            TestScene.Open<DialogScoreInGame>().gameObject.SendMessage("CloseAction");
             Engine.Step(150);
         }
 
         static void RunOutClock()
         {
-            for (int i = 0; i < 5000 && Open<DialogScore1>() == null; i++) Engine.Step();
+            for (int i = 0; i < 5000 && TestScene.Open<DialogScore1>() == null; i++) Engine.Step();
         }
 
         static int Get(LocalDataType key, int def = 0)
@@ -72,7 +67,7 @@ namespace Game.Tests
         public void J19_PlayWithTutorialDoneRollsOpponentsAndShowsVsCardFirst()
         {
             Load(true);
-            Open<StartNewMenu>().gameObject.SendMessage("StartAction");
+            TestScene.Open<StartNewMenu>().gameObject.SendMessage("StartAction");
             Engine.Step();
             Assert.IsType<StartNewMenu>(SM.activeMenu);
             Assert.True(SM.tran.gameObject.activeSelf);
@@ -131,14 +126,14 @@ namespace Game.Tests
             foreach (int actor in scorers)
             {
                 Point(actor);
-                DialogScoreInGame half = Open<DialogScoreInGame>();
+                DialogScoreInGame half = TestScene.Open<DialogScoreInGame>();
                 Assert.Equal(GameManager.E_State.Half, GM.State);
                 float t = GM.gameTime;
                 Engine.Step(60);
                 Assert.Equal(t, GM.gameTime);
                 Assert.Equal(Menu.leagueLabelScore[0].text + "-" + Menu.leagueLabelScore[1].text, half.labelScore0.text + "-" + half.labelScore1.text);
                 Continue();
-                Assert.Null(Open<DialogScoreInGame>());
+                Assert.Null(TestScene.Open<DialogScoreInGame>());
                 Assert.Equal(GameManager.E_State.GAME, GM.State);
                 Assert.True(Menu.leagueObj.activeSelf);
             }
@@ -146,7 +141,7 @@ namespace Game.Tests
             Assert.Equal("1", Menu.leagueLabelScore[1].text);
             RunOutClock();
             Assert.Equal("00:00", Menu.leagueLabelTime.text);
-            Assert.True(Open<DialogScore1>().bg1.activeSelf);
+            Assert.True(TestScene.Open<DialogScore1>().bg1.activeSelf);
             Assert.Equal(2, Get(LocalDataType.TaskLevel, 1));
             Assert.Equal(exp + 1, Get(LocalDataType.LeagueExp));
             Assert.Equal(money + CsvUtils.GetLeagueConfigNew(1).winreward, Get(LocalDataType.Money));
@@ -180,18 +175,18 @@ namespace Game.Tests
             Load(true);
             PlayLeague();
             RunOutClock();
-            DialogScore1 banner = Open<DialogScore1>();
+            DialogScore1 banner = TestScene.Open<DialogScore1>();
             Assert.True(banner.bg0.activeSelf);
             Engine.Step(300);
-            Assert.Null(Open<DialogScore1>());
+            Assert.Null(TestScene.Open<DialogScore1>());
             Assert.Equal(GameManager.E_State.GAME, GM.State);
             Engine.Step(120);
             Assert.StartsWith("+00:0", Menu.leagueLabelTime.text);
             Engine.Step(3600);
-            Assert.Null(Open<DialogScore1>());
+            Assert.Null(TestScene.Open<DialogScore1>());
             Point(0);
-            Assert.Null(Open<DialogScoreInGame>());
-            Assert.True(Open<DialogScore1>().bg2.activeSelf);
+            Assert.Null(TestScene.Open<DialogScoreInGame>());
+            Assert.True(TestScene.Open<DialogScore1>().bg2.activeSelf);
             Assert.Equal(2, Get(LocalDataType.TaskLevel, 1));
         }
 
@@ -205,11 +200,11 @@ namespace Game.Tests
             Point(scorer);
             Continue();
             RunOutClock();
-            Assert.True(Open<DialogScore1>().bg1.activeSelf);
+            Assert.True(TestScene.Open<DialogScore1>().bg1.activeSelf);
             Engine.Step(119);
-            Assert.NotNull(Open<DialogScore1>());
+            Assert.NotNull(TestScene.Open<DialogScore1>());
             Engine.Step(30);
-            Assert.Null(Open<DialogScore1>());
+            Assert.Null(TestScene.Open<DialogScore1>());
             Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(UIDialog)).Cast<UIDialog>(), d => d.gameObject.activeInHierarchy && d.GetType().Name == followUp);
             Assert.Equal(taskLevel, Get(LocalDataType.TaskLevel, 1));
             Assert.Equal(scorer == 0 ? 1 : -1, GM.modeManager.leagueLevel);
@@ -222,15 +217,15 @@ namespace Game.Tests
             PlayLeague();
             int money = Get(LocalDataType.Money);
             Point(0);
-            Open<DialogScoreInGame>().gameObject.SendMessage("BackAction");
+            TestScene.Open<DialogScoreInGame>().gameObject.SendMessage("BackAction");
             Engine.Step();
-            Open<DialogQuery>().gameObject.SendMessage("YesAction");
+            TestScene.Open<DialogQuery>().gameObject.SendMessage("YesAction");
             Engine.Step(150);
             Assert.IsType<StartNewMenu>(SM.activeMenu);
-            Assert.Null(Open<DialogScoreInGame>());
+            Assert.Null(TestScene.Open<DialogScoreInGame>());
             Assert.False(GM.actorList[0].gameObject.activeSelf);
             Engine.Step(4000);
-            Assert.Null(Open<DialogScore1>());
+            Assert.Null(TestScene.Open<DialogScore1>());
             Assert.Equal(1, Get(LocalDataType.TaskLevel, 1));
             Assert.Equal(money, Get(LocalDataType.Money));
         }
@@ -262,20 +257,20 @@ namespace Game.Tests
             Load(true);
             PlayLeague();
             Point(0);
-            Open<DialogScoreInGame>().gameObject.SendMessage("CloseAction");
+            TestScene.Open<DialogScoreInGame>().gameObject.SendMessage("CloseAction");
             Engine.Step();
             Assert.False(SM.adObj.activeSelf);
             Engine.Step(150);
             while (Time.realtimeSinceStartup < 46) Engine.Step();
             Point(0);
-            Open<DialogScoreInGame>().gameObject.SendMessage("CloseAction");
+            TestScene.Open<DialogScoreInGame>().gameObject.SendMessage("CloseAction");
             Engine.Step();
             Assert.True(SM.adObj.activeSelf);
             Engine.Step(70);
             Assert.False(SM.adObj.activeSelf);
             for (int i = 0; i < 300 && GM.State != GameManager.E_State.GAME; i++) Engine.Step();
             Point(0);
-            Open<DialogScoreInGame>().gameObject.SendMessage("CloseAction");
+            TestScene.Open<DialogScoreInGame>().gameObject.SendMessage("CloseAction");
             Engine.Step();
             Assert.False(SM.adObj.activeSelf);
         }

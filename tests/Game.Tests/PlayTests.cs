@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using _Scripts.CsvDataUtil;
 using _Scripts.FSM;
@@ -20,39 +19,13 @@ namespace Game.Tests
             new Vector3(0, 0, -60), new Vector3(-70, 0, -120), new Vector3(70, 0, -120), new Vector3(-130, 0, -200), new Vector3(130, 0, -200),
             new Vector3(0, 0, 60), new Vector3(70, 0, 120), new Vector3(-70, 0, 120), new Vector3(130, 0, 200), new Vector3(-130, 0, 200),
         };
-        // keyRoot children: the fixed key spots of levels 1, 2, 3 (PointManager reads them by name).
-        static readonly string[] KeySpot = { "Point8", "Point13", "Point11" };
+        // keyRoot children Point8, Point13, Point11: the fixed key spots of levels 1, 2, 3.
         static readonly Vector3[] KeyPos = { new Vector3(-90, 0, 150), new Vector3(90, 0, 250), new Vector3(-90, 0, 300) };
-
-        // The scene and assets as the game needs them; the host leaves these as placeholders for now.
-        static void LoadScene()
-        {
-            TestScene.Load();
-            PointManager points = PointManager.Instance;
-            for (int i = 0; i < 10; i++)
-                points.point1.transform.Find("Point" + i).position = Spawn[i];
-            for (int i = 0; i < 3; i++)
-            {
-                GameObject spot = new GameObject(KeySpot[i]);
-                spot.transform.parent = points.keyRoot.transform;
-                spot.transform.position = KeyPos[i];
-            }
-            points.SendMessage("Awake"); // reads the key spots, as at scene load
-            // The actor prefabs carry the ball bone and the head bone the dunk camera follows.
-            foreach (int id in CsvUtils.GetInventoryKey(E_InventoryType.Role))
-            {
-                Transform model = ((GameObject)Resources.Load("Actor/" + CsvUtils.GetRole(id).resource)).transform.GetChild(0);
-                new GameObject("Basketball").transform.parent = model;
-                new GameObject("Bip001 Head").transform.parent = model;
-            }
-            ShellManager.Instance.shotItem.curve = Enumerable.Range(0, 3)
-                .Select(i => new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1))).ToArray();
-        }
 
         // A save whose tutorial is done: Start opens a league match.
         static GameMenu StartLeague()
         {
-            LoadScene();
+            TestScene.Load();
             LocalDataManager.SetLocalData(LocalDataType.Tutor, true);
             Host.Script.Run("tap:StartNewMenu.StartAction");
             for (int i = 0; i < 300 && !(ShellManager.Instance.activeMenu is GameMenu && GameManager.Instance.actorList.Count == 10); i++)
@@ -91,16 +64,6 @@ namespace Game.Tests
             actor.bumpController.desiredDir = dir;
             actor.MoveType = type;
             actor.bumpController.speed = speed;
-        }
-
-        static string Captured(Action action)
-        {
-            TextWriter old = Console.Out;
-            StringWriter log = new StringWriter();
-            Console.SetOut(log);
-            try { action(); }
-            finally { Console.SetOut(old); }
-            return log.ToString();
         }
 
         [Fact]
@@ -144,7 +107,7 @@ namespace Game.Tests
         [Fact]
         public void J31_PlayerCannotRunWhileTheTutorialStepIsShown()
         {
-            LoadScene(); // a new save: Start opens the tutorial with its step box
+            TestScene.Load(); // a new save: Start opens the tutorial with its step box
             Host.Script.Run("tap:StartNewMenu.StartAction");
             Engine.Step(30);
             Actor player = At(0);
@@ -186,7 +149,7 @@ namespace Game.Tests
             StartLeague();
             Actor player = At(0);
             Pose(player, new Vector3(-150, 0, -400), Vector3.forward, E_MoveType.Idle, 0);
-            string log = Captured(() => { Catch(player); Engine.Step(); });
+            string log = TestScene.Captured(() => { Catch(player); Engine.Step(); });
             Assert.Same(player, Ball.Instance.Catcher);
             Assert.Equal(E_TeamType.Player, Ball.Instance.teamType);
             Assert.Contains("play Game_cheer", log);
@@ -403,12 +366,12 @@ namespace Game.Tests
             Actor player = At(0), enemy = At(6);
             Pose(player, new Vector3(0, 0, 300), Vector3.forward, E_MoveType.Runing, 100);
             Pose(enemy, new Vector3(0, 0, 302), -Vector3.forward, E_MoveType.Idle, 0);
-            string log = Captured(() => Engine.Step(2));
+            string log = TestScene.Captured(() => Engine.Step(2));
             Assert.Contains("internalVibrateBig", log); // the player won the bump
             LocalDataManager.SetLocalData(LocalDataType.Vibrating, false);
             Pose(player, new Vector3(0, 0, 300), Vector3.forward, E_MoveType.Runing, 100);
             Pose(enemy, new Vector3(0, 0, 302), -Vector3.forward, E_MoveType.Idle, 0);
-            log = Captured(() => Engine.Step(2));
+            log = TestScene.Captured(() => Engine.Step(2));
             Assert.Equal(E_MoveType.Fly, enemy.MoveType);
             Assert.DoesNotContain("internalVibrate", log);
         }

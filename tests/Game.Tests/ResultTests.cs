@@ -27,11 +27,6 @@ namespace Game.Tests
         // A league match (tutorial done) from the main menu's play button.
         static void StartLeagueMatch()
         {
-            // Work-around (host): GameManager.Awake's GetComponent made a second ModeStateManager
-            // before the scene's own was added; only the one GameManager holds may take dunks.
-            foreach (Delegate d in GameManager.Instance.OnExitDunkAction.GetInvocationList())
-                if (d.Target is ModeStateManager m && m != GameManager.Instance.modeManager)
-                    GameManager.Instance.OnExitDunkAction -= (Action<Actor>)d;
             LocalDataManager.SetLocalData(LocalDataType.Tutor, true);
             LocalDataManager.SetLocalData(LocalDataType.FirstGuide, true);
             ShellManager.Instance.activeMenu.gameObject.SendMessage("StartAction");
@@ -57,18 +52,12 @@ namespace Game.Tests
         // The player runs into the key on the court (the prefab carries the Key trigger).
         static void TakeKey()
         {
-            GameManager.Instance.keyObj.GetComponent<Key>();
             GameManager.Instance.keyObj.SendMessage("OnTriggerEnter", GameObject.Find("Player 1").GetComponent<Collider>());
-        }
-
-        static T Open<T>() where T : Component
-        {
-            return Object.FindObjectsOfType(typeof(T)).Cast<T>().LastOrDefault(d => d.gameObject.activeInHierarchy);
         }
 
         static void Tap<T>(string handler, int frames = 1) where T : Component
         {
-            Open<T>().gameObject.SendMessage(handler);
+            TestScene.Open<T>().gameObject.SendMessage(handler);
             Engine.Step(frames);
         }
 
@@ -121,14 +110,14 @@ namespace Game.Tests
         {
             TestScene.Load();
             PlayMatch("E");
-            DialogResultEasy result = Open<DialogResultEasy>();
+            DialogResultEasy result = TestScene.Open<DialogResultEasy>();
             Assert.True(result.loseObj.activeSelf);
             Assert.Equal("0", result.labelScore0.text);
             Assert.Equal("1", result.labelScore1.text);
             Assert.True(result.buttonAd.activeSelf);
             Assert.Equal(1, Get(LocalDataType.FiveWin));
             Video<DialogResultEasy>("AdAction");
-            Assert.Null(Open<DialogResultEasy>());
+            Assert.Null(TestScene.Open<DialogResultEasy>());
             Assert.InRange(GameManager.Instance.gameTime, 40f, 41f);
             Assert.Equal(GameManager.E_State.GAME, GameManager.Instance.State);
             Assert.IsType<GameMenu>(ShellManager.Instance.activeMenu);
@@ -150,11 +139,11 @@ namespace Game.Tests
             }
             PlayMatch("E");
             Engine.Step(200);
-            Assert.True(Open<DialogResultEasy>().buttonNo.activeSelf);
+            Assert.True(TestScene.Open<DialogResultEasy>().buttonNo.activeSelf);
             Tap<DialogResultEasy>("CloseAction", 200);
-            Assert.Null(Open<DialogResultEasy>());
+            Assert.Null(TestScene.Open<DialogResultEasy>());
             if (key)
-                Assert.NotNull(Open<DialogOpenCard>());
+                Assert.NotNull(TestScene.Open<DialogOpenCard>());
             else
                 Assert.IsType<StartNewMenu>(ShellManager.Instance.activeMenu);
         }
@@ -166,7 +155,7 @@ namespace Game.Tests
             TestScene.Load();
             Set(LocalDataType.TaskLevel, 2);
             PlayMatch("P");
-            DialogAdRewardNew reward = Open<DialogAdRewardNew>();
+            DialogAdRewardNew reward = TestScene.Open<DialogAdRewardNew>();
             Assert.Equal("GET FREE SKIN", reward.labelName.text);
             Tap<DialogAdRewardNew>("WatchAD");
             Assert.False(LocalDataManager.IsHaveInventory(E_InventoryType.Role, 3));
@@ -178,7 +167,7 @@ namespace Game.Tests
             Assert.Equal("CONGRATULATIONS", reward.labelName.text);
             Assert.Null(Platform._action);
             Tap<DialogAdRewardNew>("CloseAction");
-            Assert.NotNull(Open<DialogOpenBoxNew>());
+            Assert.NotNull(TestScene.Open<DialogOpenBoxNew>());
         }
 
         // The win that fills the bar rolls the loop on; the video gives the next court, or diamonds
@@ -196,7 +185,7 @@ namespace Game.Tests
                     for (int court = 2; court <= 4; court++) LocalDataManager.SetInventoryFlag(E_InventoryType.Scene, court, false);
             });
             PlayMatch("P");
-            DialogOpenBoxNew box = Open<DialogOpenBoxNew>();
+            DialogOpenBoxNew box = TestScene.Open<DialogOpenBoxNew>();
             Assert.Equal(0, Get(LocalDataType.sceneProgress));
             Assert.Equal(1, Get(LocalDataType.sceneLoopNum));
             Assert.Equal(allOwned ? -1 : 3, Get(LocalDataType.sceneNum));
@@ -214,7 +203,7 @@ namespace Game.Tests
                 Assert.Equal(2, LocalDataManager.GetInventoryId(E_InventoryType.Scene));
             }
             Tap<DialogOpenBoxNew>("CloseAction");
-            Assert.NotNull(Open<DialogResultProgress>());
+            Assert.NotNull(TestScene.Open<DialogResultProgress>());
         }
 
         [Fact]
@@ -223,7 +212,7 @@ namespace Game.Tests
             TestScene.Load();
             PlayMatch("P");
             Engine.Step(300);
-            DialogOpenBoxNew box = Open<DialogOpenBoxNew>();
+            DialogOpenBoxNew box = TestScene.Open<DialogOpenBoxNew>();
             Assert.Equal("33%", box.labelProgress.text);
             Assert.True(box.buttonProgress.activeSelf);
             Assert.Equal(1, Get(LocalDataType.sceneProgress));
@@ -238,7 +227,7 @@ namespace Game.Tests
             StartLeagueMatch();
             TakeKey();
             PlayMatch("P");
-            DialogOpenCard cards = Open<DialogOpenCard>();
+            DialogOpenCard cards = TestScene.Open<DialogOpenCard>();
             CardItem[] chests = cards.cardRoot.GetComponentsInChildren<CardItem>();
             Assert.Equal(9, chests.Length);
             for (int i = 0; i < 4; i++) chests[i].ClickAction();
@@ -252,7 +241,7 @@ namespace Game.Tests
             Video<DialogOpenCard>("AdAction");
             Assert.Equal("CHOOSE 3 CHESTS", cards.labelChoose.text);
             Tap<DialogOpenCard>("CloseAction");
-            Assert.NotNull(Open<DialogOpenBoxNew>());
+            Assert.NotNull(TestScene.Open<DialogOpenBoxNew>());
         }
 
         [Fact]
@@ -262,7 +251,7 @@ namespace Game.Tests
             PlayMatch("PPE");
             Engine.Step(300);
             Tap<DialogOpenBoxNew>("CloseAction");
-            DialogResultProgress result = Open<DialogResultProgress>();
+            DialogResultProgress result = TestScene.Open<DialogResultProgress>();
             Assert.Equal("1", result.labelReward0.text);
             Assert.Equal("5", result.labelReward1.text);
             Assert.Equal("Bronze League", result.labelLevelName.text);
@@ -293,7 +282,7 @@ namespace Game.Tests
             Engine.Step(300);
             Tap<DialogOpenBoxNew>("CloseAction", 200);
             Tap<DialogResultProgress>("NoAction", 180);
-            DialogResultProgress result = Open<DialogResultProgress>();
+            DialogResultProgress result = TestScene.Open<DialogResultProgress>();
             Assert.Equal(2, Get(LocalDataType.LeagueLevel));
             Assert.Equal(0, Get(LocalDataType.LeagueExp));
             Assert.Equal(5 + 100, Get(LocalDataType.Money));
@@ -315,7 +304,7 @@ namespace Game.Tests
             PlayMatch("P");
             Engine.Step(300);
             Tap<DialogOpenBoxNew>("CloseAction");
-            DialogQuery rate = Open<DialogQuery>();
+            DialogQuery rate = TestScene.Open<DialogQuery>();
             Assert.Equal(prompt, rate != null);
             Assert.Equal(prompt || asked, LocalDataManager.GetLocalData(LocalDataType.WinRateFlag, false));
         }

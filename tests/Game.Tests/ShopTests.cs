@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using _Scripts.UI;
 using _Scripts.UI._UIBase;
@@ -12,54 +11,24 @@ namespace Game.Tests
     // The shops (J56-J59), stat unlocks (J53) and the diamond feedback (J52).
     public class ShopTests
     {
-        // The scene, with the data the shop menus' prefabs hold (until the host sets it): the shop
-        // header on tabs role/ball/court, and one court preview per court of the table.
         static void Load(int money = 0)
         {
-            TestScene.Load(0);
-            ShopMenu(Resources.Load<ShopRoleMenu>("UI/Menu/ShopRoleMenu"), 0);
-            ShopMenu(Resources.Load<ShopBallMenu>("UI/Menu/ShopBallMenu"), 1);
-            ShopSceneMenu courts = Resources.Load<ShopSceneMenu>("UI/Menu/ShopSceneMenu");
-            ShopMenu(courts, 2);
-            courts.sceneList = new List<GameObject>();
-            for (int i = 1; i <= 4; i++) courts.sceneList.Add(courts.transform.Find("court0" + i).gameObject);
-            Engine.Step(60);
+            TestScene.Load();
             LocalDataManager.SetLocalData(LocalDataType.Money, money);
-        }
-
-        static void ShopMenu(ShellMenu menu, int tab)
-        {
-            menu.headerType = E_HeaderType.ShopHeader;
-            menu.headerIndex = tab;
-        }
-
-        static T Open<T>() where T : Component
-        {
-            return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().LastOrDefault(c => c.gameObject.activeInHierarchy);
         }
 
         // A button tap: the handler on the newest active component of that class. The frames let a
         // menu left behind finish its dismiss (placeholder tween, 1 s) and go inactive.
         static void Tap<T>(string handler, int frames = 70) where T : Component
         {
-            Open<T>().gameObject.SendMessage(handler);
+            TestScene.Open<T>().gameObject.SendMessage(handler);
             Engine.Step(frames);
-        }
-
-        // The plugin's toasts (and the rest of the log) printed while the action runs.
-        static string Log(Action action)
-        {
-            TextWriter console = Console.Out;
-            StringWriter log = new StringWriter();
-            Console.SetOut(log);
-            try { action(); } finally { Console.SetOut(console); }
-            return log.ToString();
         }
 
         static int Money { get { return LocalDataManager.GetLocalData(LocalDataType.Money, 0); } }
         static ShellMenu Active { get { return ShellManager.Instance.activeMenu; } }
         static ShopHeader Header { get { return (ShopHeader)ShellManager.Instance.headerMap[E_HeaderType.ShopHeader]; } }
-        static ShopItem Item { get { return Open<ShopItem>(); } }
+        static ShopItem Item { get { return TestScene.Open<ShopItem>(); } }
         static UnlockItem Unlock { get { return ShellManager.Instance.unlock; } }
 
         // J56: the shop opens on the roles, the tabs switch, the camera moves, back returns.
@@ -123,7 +92,7 @@ namespace Game.Tests
             Tap<StartNewMenu>("ShopAction");
             Tap<ShopItem>("RightAction");
             Tap<ShopItem>("BuyAction");
-            Assert.Contains("toast: Not Enough Diamonds!", Log(() => Tap<ShopItem>("NoBuyAction")));
+            Assert.Contains("toast: Not Enough Diamonds!", TestScene.Captured(() => Tap<ShopItem>("NoBuyAction")));
             Tap<ShopItem>("SelectAction");
             Assert.Equal(299, Money);
             Assert.False(LocalDataManager.IsHaveInventory(E_InventoryType.Role, 2));
@@ -149,7 +118,7 @@ namespace Game.Tests
             Assert.True(Unlock.gameObject.activeSelf);
             Assert.Equal("NEW BALL", Unlock.labelName.text);
             Assert.Equal("150", Item.labelUnlockPriceArry[0].text);
-            Assert.Contains("toast: Not Enough Money!", Log(() => Tap<ShopItem>("UnlockAction")));
+            Assert.Contains("toast: Not Enough Money!", TestScene.Captured(() => Tap<ShopItem>("UnlockAction")));
             Assert.Equal(149, Money);
             Assert.Equal(2, CountOwnedBalls());
         }
@@ -171,13 +140,13 @@ namespace Game.Tests
             Assert.Equal("5", top.label.text);
             Tap<ShopItem>("AddMoneyAction", 5);
             Assert.Equal(25, Money);
-            DialogGetMoney dialog = Open<DialogGetMoney>();
+            DialogGetMoney dialog = TestScene.Open<DialogGetMoney>();
             Assert.Equal("+20", dialog.labelInfo.text);
             Assert.Equal(top.GetMoneyLocalPosition(), dialog.labelInfo.transform.parent.GetComponent<TweenPosition>().to);
             Engine.Step(60);
             Assert.Equal("5", top.label.text);
             Engine.Step(80);
-            Assert.Null(Open<DialogGetMoney>());
+            Assert.Null(TestScene.Open<DialogGetMoney>());
             Assert.Equal("25", top.label.text);
         }
 
@@ -189,7 +158,7 @@ namespace Game.Tests
             Load(100);
             Input.TapKey(KeyCode.A);
             Engine.Step();
-            DialogOpenCard card = Open<DialogOpenCard>();
+            DialogOpenCard card = TestScene.Open<DialogOpenCard>();
             Assert.Equal("100", card.labelMoney.text);
             card.ShowCoin(100, 40, card.transform);
             Engine.Step(90);

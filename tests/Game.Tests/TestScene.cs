@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -15,6 +16,22 @@ namespace Game.Tests
             Host.Program.LoadScene(save);
             Engine.Step(frames);
             return save;
+        }
+
+        // The newest active component of the class: what the player sees on top.
+        public static T Open<T>() where T : Component
+        {
+            return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().LastOrDefault(c => c.gameObject.activeInHierarchy);
+        }
+
+        // What the game and the plugin stand-in print while the action runs.
+        public static string Captured(Action action)
+        {
+            TextWriter console = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);
+            try { action(); } finally { Console.SetOut(console); }
+            return log.ToString();
         }
     }
 }
