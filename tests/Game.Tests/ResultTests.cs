@@ -55,14 +55,14 @@ namespace Game.Tests
             GameManager.Instance.keyObj.SendMessage("OnTriggerEnter", GameObject.Find("Player 1").GetComponent<Collider>());
         }
 
-        static void Tap<T>(string handler, int frames = 1) where T : Component
+        static void Tap<T>(string handler, int frames = 1) where T : MonoBehaviour
         {
             TestScene.Open<T>().gameObject.SendMessage(handler);
             Engine.Step(frames);
         }
 
         // A video: the tap, then the stand-in's close callback a frame later.
-        static void Video<T>(string handler) where T : Component
+        static void Video<T>(string handler) where T : MonoBehaviour
         {
             Tap<T>(handler, 3);
         }

@@ -19,7 +19,7 @@ namespace Game.Tests
 
         // A button tap: the handler on the newest active component of that class. The frames let a
         // menu left behind finish its dismiss (placeholder tween, 1 s) and go inactive.
-        static void Tap<T>(string handler, int frames = 70) where T : Component
+        static void Tap<T>(string handler, int frames = 70) where T : MonoBehaviour
         {
             TestScene.Open<T>().gameObject.SendMessage(handler);
             Engine.Step(frames);

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -19,9 +18,9 @@ namespace Game.Tests
         }
 
         // The newest active component of the class: what the player sees on top.
-        public static T Open<T>() where T : Component
+        public static T Open<T>() where T : MonoBehaviour
         {
-            return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().LastOrDefault(c => c.gameObject.activeInHierarchy);
+            return (T)Host.Script.Find(typeof(T).Name);
         }
 
         // What the game and the plugin stand-in print while the action runs.
