@@ -44,7 +44,7 @@ namespace Host
             Engine.NewScene(persistentDataPath);
 
             // What the prefabs hold that the jobs read: the shop menus' header tab, the four court
-            // models of the court shop, the key's pickup trigger, the global leaderboard's row height and the newer league result's layout.
+            // models of the court shop, the key's pickup trigger, the global leaderboard's row height, the league standings' panel height and the newer league result's layout.
             string[] shops = { "ShopRoleMenu", "ShopBallMenu", "ShopSceneMenu" };
             for (int i = 0; i < shops.Length; i++)
             {
@@ -58,6 +58,7 @@ namespace Host
                 courts.sceneList.Add(courts.transform.Find("court0" + i).gameObject);
             Resources.Load<Key>("Misc/keyObj");
             Resources.Load<DialogRank>("UI/Dialog/DialogRank").wrapContent.itemSize = 110;
+            Resources.Load<DialogRankLeagueNewNew>("UI/Dialog/DialogRankLeagueNewNew").wrapContent.itemSize = 950;
             Resources.Load<DialogResultProgress>("UI/Dialog/DialogResultProgressNew").isNewDialog = true;
             // Each role's model (child 0 of its prefab) has the ball bone and the head the dunk camera follows.
             Csv csv = new Csv();
@@ -92,6 +93,8 @@ namespace Host
             {
                 GameObject source = Engine.CreateSceneObject(audio.soundIds[i].ToString(), audio.transform);
                 audio.audioSources[i] = source.AddComponent<AudioSource>();
+                // The two music sources loop; the sound effects end with their clip.
+                audio.audioSources[i].loop = audio.soundIds[i] == SoundIds.Bgm_ui || audio.soundIds[i] == SoundIds.Bgm_game;
             }
 
             GameObject camera = Engine.CreateSceneObject("Main Camera");
@@ -126,6 +129,9 @@ namespace Host
             pointManager.keyRoot.transform.Find("Point13").position = new Vector3(90, 0, 250);
             pointManager.keyRoot.transform.Find("Point11").position = new Vector3(-90, 0, 300);
             points.SetActive(true);
+            // The side walls at the court's edges, x = -sizeX and +sizeX, the bounds the ball keeps to.
+            foreach (float x in new[] { -HelpUtil.sizeX, HelpUtil.sizeX })
+                Engine.CreateSceneObject("Wall").AddComponent<Wall>().transform.position = new Vector3(x, 0, 0);
             AnimationPos dunkCurves = Engine.CreateSceneObject("AnimationPos").AddComponent<AnimationPos>();
             dunkCurves.threeArry = Curves(6);
             dunkCurves.fiveArry = Curves(10);

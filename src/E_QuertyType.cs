@@ -6,5 +6,6 @@ public enum E_QuertyType
     Exit,
     Rate,
     QuitGame,
-    GetRank,
+    // The rate prompt is set as Rate and its yes button reads it as GetRank: one value.
+    GetRank = Rate,
 }

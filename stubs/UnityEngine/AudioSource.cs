@@ -1,20 +1,29 @@
-// Stand-in for UnityEngine.AudioSource: isPlaying follows Play and Stop; no sound is made.
+// Stand-in for UnityEngine.AudioSource: isPlaying follows Play and Stop, and a source that does not loop
+// stops when its clip ends (the art is missing: every clip is a blank one of ClipSeconds); no sound is made.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
-        public bool isPlaying { get; private set; }
+        internal const float ClipSeconds = 0.5f;
+
+        bool playing;
+        float startTime;
+
+        public bool loop { get; set; }
+
+        public bool isPlaying { get { return playing && (loop || Time.realtimeSinceStartup - startTime < ClipSeconds); } }
 
         public void Play()
         {
             if (!isPlaying)
                 Debug.Log("[audio] play " + name);
-            isPlaying = true;
+            playing = true;
+            startTime = Time.realtimeSinceStartup;
         }
 
         public void Stop()
         {
-            isPlaying = false;
+            playing = false;
         }
     }
 }

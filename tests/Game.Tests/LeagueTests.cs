@@ -25,30 +25,30 @@ namespace Game.Tests
             return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/data/FakeName.txt")).Split(',');
         }
 
-        // J61: the standings show the player's league: time left, opponents with names, scores and rewards per rank.
+        // J61: the standings scroll to the player's league (Diamond, level 5): time left, opponents with names, scores and rewards per rank.
         [Fact]
         public void RankActionShowsOwnLeagueStandings()
         {
             Load();
-            LocalDataManager.SetLocalData(LocalDataType.LeagueLevel, 3);
-            LocalDataManager.SetLocalData(LocalDataType.LeagueExp, 41);
+            LocalDataManager.SetLocalData(LocalDataType.LeagueLevel, 5);
+            LocalDataManager.SetLocalData(LocalDataType.LeagueExp, 61);
             LocalDataManager.SetLocalDataLong(LocalDataType.LeagueTime, HoursAgo(0.5));
             TestScene.Open<StartNewMenu>().SendMessage("RankAction");
             Engine.Step(60);
 
             DialogRankLeagueNewNew dialog = TestScene.Open<DialogRankLeagueNewNew>();
             Assert.Matches(@"^\d\dh\d\dm$", dialog.labelTime.text);
-            RankGroupItem gold = dialog.GetComponentsInChildren<RankGroupItem>().Single(g => g.labelName.text == "Gold");
-            RankGroupItemChild[] rows = gold.GetComponentsInChildren<RankGroupItemChild>();
+            RankGroupItem diamond = dialog.GetComponentsInChildren<RankGroupItem>().Single(g => g.labelName.text == "Diamond");
+            RankGroupItemChild[] rows = diamond.GetComponentsInChildren<RankGroupItemChild>();
             Assert.Equal(10, rows.Length);
             Assert.Equal("2", rows[1].labelNum.text);
             Assert.Equal("Player", rows[1].labelName.text);
-            Assert.Equal("41", rows[1].labelStar.text);
-            Assert.Equal("160", rows[1].labelMoney.text);
+            Assert.Equal("61", rows[1].labelStar.text);
+            Assert.Equal("320", rows[1].labelMoney.text);
             Assert.Contains(rows[0].labelName.text, Names());
-            Assert.Equal("48", rows[0].labelStar.text);
-            Assert.Equal("200", rows[0].labelMoney.text);
-            Assert.Equal("40", rows[2].labelStar.text);
+            Assert.Equal("72", rows[0].labelStar.text);
+            Assert.Equal("400", rows[0].labelMoney.text);
+            Assert.Equal("60", rows[2].labelStar.text);
         }
 
         // J62: an opponent's score is its base plus integral per growCycle hours since LeagueTime, capped (Gold: 2 h, 2, 20).
@@ -166,7 +166,7 @@ namespace Game.Tests
             Assert.Null(TestScene.Open<DialogCountry>());
             Assert.Equal(7, LocalDataManager.GetLocalData(LocalDataType.PlayerFlag, 0));
             ShellManager.Instance.ShowDialogRankLeague();
-            Engine.Step(5);
+            Engine.Step(60);
             RankGroupItemChild own = TestScene.Open<DialogRankLeagueNewNew>().GetComponentsInChildren<RankGroupItemChild>().First(r => r.labelName.text == "Player");
             Assert.Equal("UI_flag_7", own.spriteFlag.spriteName);
         }

@@ -146,6 +146,23 @@ namespace Game.Tests
             Assert.True(Menu<TopMenu>(E_MenuType.TopMenu).Controller.Dismissed());
         }
 
+        [Fact] // J10: a sound effect plays again each time, once its clip is over
+        public void EachOpeningOfTheSettingsPlaysItsSound()
+        {
+            TestScene.Load();
+            string log = TestScene.Captured(() =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    Tap(Menu<TopMenu>(E_MenuType.TopMenu), "SettingAction");
+                    Engine.Step(30);
+                    Tap(TestScene.Open<DialogSetting>(), "CloseAction");
+                    Engine.Step(30);
+                }
+            });
+            Assert.Equal(2, log.Split("[audio] play Ui_open").Length - 1);
+        }
+
         [Fact] // J11
         public void SettingsShowSavedStatesAndToggleSaveThem()
         {

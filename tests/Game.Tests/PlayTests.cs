@@ -105,6 +105,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J31_PlayerReachingASideWallIsPushedBackInsideAndBumped()
+        {
+            StartLeague();
+            Actor player = At(0);
+            Pose(player, new Vector3(-HelpUtil.sizeX - 2, 0, 0), -Vector3.right, E_MoveType.Runing, 50);
+            Wall wall = UnityEngine.Object.FindObjectsOfType(typeof(Wall)).Cast<Wall>().Single(w => w.transform.position.x == -HelpUtil.sizeX);
+            wall.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+            Assert.Equal(-HelpUtil.sizeX + 8, player.transform.position.x, 1);
+            Assert.Equal(E_MoveType.Bump, player.MoveType);
+        }
+
+        [Fact]
         public void J31_PlayerCannotRunWhileTheTutorialStepIsShown()
         {
             TestScene.Load(); // a new save: Start opens the tutorial with its step box

@@ -307,6 +307,9 @@ namespace Game.Tests
             DialogQuery rate = TestScene.Open<DialogQuery>();
             Assert.Equal(prompt, rate != null);
             Assert.Equal(prompt || asked, LocalDataManager.GetLocalData(LocalDataType.WinRateFlag, false));
+            if (!prompt) return;
+            Assert.Contains("[plugin] internalRating", TestScene.Captured(() => Tap<DialogQuery>("YesAction")));
+            Assert.True(LocalDataManager.GetLocalData(LocalDataType.Rate, false));
         }
     }
 }
