@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using _Scripts.CsvData;
 using UnityEngine;
 
@@ -245,62 +246,27 @@ namespace _Scripts.CsvDataUtil
 		/// </summary>
 		public static int GetInitAdScene()
 		{
-			foreach (int key in csv.KeysOfBasicScene())
-			{
-				if (csv.GetBasicScene(key).unlockNumber > 0 && !LocalDataManager.IsHaveInventory(E_InventoryType.Scene, key))
-				{
-					return key;
-				}
-			}
-			return -1;
+			return csv.KeysOfBasicScene().Where(key => csv.GetBasicScene(key).unlockNumber > 0 && !LocalDataManager.IsHaveInventory(E_InventoryType.Scene, key)).DefaultIfEmpty(-1).First();
 		}
 
 		public static int GetLevelVideoRole(int level)
 		{
-			foreach (int key in csv.KeysOfBasicRole())
-			{
-				if (level > 0 && csv.GetBasicRole(key).videoUnlock == level)
-				{
-					return key;
-				}
-			}
-			return 0;
+			return csv.KeysOfBasicRole().FirstOrDefault(key => level > 0 && csv.GetBasicRole(key).videoUnlock == level);
 		}
 
 		public static int GetLevelVideoBall(int level)
 		{
-			foreach (int key in csv.KeysOfBasicBall())
-			{
-				if (level > 0 && csv.GetBasicBall(key).videoUnlock == level)
-				{
-					return key;
-				}
-			}
-			return 0;
+			return csv.KeysOfBasicBall().FirstOrDefault(key => level > 0 && csv.GetBasicBall(key).videoUnlock == level);
 		}
 
 		public static int GetLevelRewardRole(int level)
 		{
-			foreach (int key in csv.KeysOfBasicRole())
-			{
-				if (level > 0 && csv.GetBasicRole(key).levelUnlock == level)
-				{
-					return key;
-				}
-			}
-			return 0;
+			return csv.KeysOfBasicRole().FirstOrDefault(key => level > 0 && csv.GetBasicRole(key).levelUnlock == level);
 		}
 
 		public static int GetLevelRewardBall(int level)
 		{
-			foreach (int key in csv.KeysOfBasicBall())
-			{
-				if (level > 0 && csv.GetBasicBall(key).levelUnlock == level)
-				{
-					return key;
-				}
-			}
-			return 0;
+			return csv.KeysOfBasicBall().FirstOrDefault(key => level > 0 && csv.GetBasicBall(key).levelUnlock == level);
 		}
 
 		/// <summary>
@@ -308,14 +274,7 @@ namespace _Scripts.CsvDataUtil
 		/// </summary>
 		public static int GetRoleByCardShow(int cardShow)
 		{
-			foreach (int key in csv.KeysOfBasicRole())
-			{
-				if (cardShow > 0 && csv.GetBasicRole(key).chestUnlock == cardShow)
-				{
-					return key;
-				}
-			}
-			return -1;
+			return csv.KeysOfBasicRole().Where(key => cardShow > 0 && csv.GetBasicRole(key).chestUnlock == cardShow).DefaultIfEmpty(-1).First();
 		}
 
 		/// <summary>

@@ -8,46 +8,22 @@ namespace _Scripts.CsvDataUtil
 	{
 		public static int[] ParseInt2(string s)
 		{
-			string[] parts = s.Split('|');
-			int[] result = new int[parts.Length];
-			for (int i = 0; i < parts.Length; i++)
-			{
-				result[i] = int.Parse(parts[i]);
-			}
-			return result;
+			return System.Array.ConvertAll(s.Split('|'), int.Parse);
 		}
 
 		public static float[] ParseFloat2(string s)
 		{
-			string[] parts = s.Split('|');
-			float[] result = new float[parts.Length];
-			for (int i = 0; i < parts.Length; i++)
-			{
-				result[i] = float.Parse(parts[i]);
-			}
-			return result;
+			return System.Array.ConvertAll(s.Split('|'), float.Parse);
 		}
 
 		public static int[][] ParseInt3(string s)
 		{
-			string[] groups = s.Split(';');
-			int[][] result = new int[groups.Length][];
-			for (int i = 0; i < groups.Length; i++)
-			{
-				result[i] = ParseInt2(groups[i]);
-			}
-			return result;
+			return System.Array.ConvertAll(s.Split(';'), ParseInt2);
 		}
 
 		public static float[][] ParseFloat3(string s)
 		{
-			string[] groups = s.Split(';');
-			float[][] result = new float[groups.Length][];
-			for (int i = 0; i < groups.Length; i++)
-			{
-				result[i] = ParseFloat2(groups[i]);
-			}
-			return result;
+			return System.Array.ConvertAll(s.Split(';'), ParseFloat2);
 		}
 	}
 }
