@@ -44,6 +44,17 @@ namespace Game.Tests
             GameManager.Instance.OnExitDunkAction(actor);
         }
 
+        // A time-mode round of one point by scorer: the dunk, its score card closed, then the clock runs out.
+        static void TimeRound(Actor scorer)
+        {
+            EndDunk(scorer);
+            Engine.Step(2);
+            TestScene.Open<DialogScoreInGame>().CloseAction();
+            Closed<DialogScoreInGame>();
+            GameManager.Instance.gameTime = 61;
+            Engine.Step(2);
+        }
+
         // Steps frames until done holds (a fade, a dismiss or a count-up has ended), so the match
         // behind the dialogs runs no longer than the screens need.
         static void Until(System.Func<bool> done)
@@ -77,12 +88,7 @@ namespace Game.Tests
             GameManager.Instance.rankData = _Scripts.CsvDataUtil.CsvUtils.GetRankByScore(8);
             TimeMode mode = UseMode<TimeMode>(E_ModeStateType.Time, 4, 60);
             int money = LocalDataManager.GetLocalData(LocalDataType.Money, 0);
-            EndDunk(Player());
-            Engine.Step(2);
-            TestScene.Open<DialogScoreInGame>().CloseAction();
-            Closed<DialogScoreInGame>();
-            GameManager.Instance.gameTime = 61;
-            Engine.Step(2);
+            TimeRound(Player());
 
             DialogScore score = TestScene.Open<DialogScore>();
             Assert.Equal("1", score.labelScore0.text);
@@ -122,12 +128,7 @@ namespace Game.Tests
         {
             StartMatch();
             UseMode<TimeMode>(E_ModeStateType.Time, 4, 60);
-            EndDunk(Enemy());
-            Engine.Step(2);
-            TestScene.Open<DialogScoreInGame>().CloseAction();
-            Closed<DialogScoreInGame>();
-            GameManager.Instance.gameTime = 61;
-            Engine.Step(2);
+            TimeRound(Enemy());
 
             DialogScore score = TestScene.Open<DialogScore>();
             Assert.Equal("NO THANKS", score.labelButton.text);
