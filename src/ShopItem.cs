@@ -698,6 +698,11 @@ public class ShopItem : MonoBehaviour
 
     public void UnlockAction()
     {
+        // A tap while the reel still spins is ignored; the buttons are refreshed only when it ends.
+        if (isRandom)
+        {
+            return;
+        }
         Platform.FlurryLogEventMap(FlurryTitle.Button, FlurryEvent.Button, "unlockRandom");
 
 

@@ -123,6 +123,24 @@ namespace Game.Tests
             Assert.Equal(2, CountOwnedBalls());
         }
 
+        // J58: a second tap while the reel spins to the last unowned ball is ignored: the ball is
+        // paid once (250 with four owned) and the random button turns gray at the end.
+        [Fact]
+        public void BallShopRandomTapDuringSpinIsIgnored()
+        {
+            Load(600);
+            for (int id = 2; id <= 4; id++) LocalDataManager.SetInventoryFlag(E_InventoryType.Ball, id, false);
+            Tap<StartNewMenu>("ShopAction");
+            Tap<ShopHeader>("BallAction");
+            Tap<ShopItem>("UnlockAction", 1);
+            Tap<ShopItem>("UnlockAction", 1);
+            for (int i = 0; i < 600 && Item.isRandom; i++) Engine.Step();
+            Assert.Equal(350, Money);
+            Assert.Equal(5, LocalDataManager.GetInventoryId(E_InventoryType.Ball));
+            Assert.Equal(5, CountOwnedBalls());
+            Assert.True(Item.buttonRandomGray.activeSelf);
+        }
+
         static int CountOwnedBalls()
         {
             return Enumerable.Range(1, 5).Count(id => LocalDataManager.IsHaveInventory(E_InventoryType.Ball, id));
