@@ -75,6 +75,7 @@ public class CardItem : MonoBehaviour {
         {
             if (dialog.CanShow()) {
                 isShow = true;
+                CancelInvoke();
                 dialog.CardShow(_index);
                 m_animation.Play("open");
                 tweener.ResetToBeginning();

@@ -270,15 +270,15 @@ public class FakeRankManager : MonoBehaviour
 		int sc = (int)(0.00003f * rank * rank - 0.6f * rank + 3000.0f);
 		if (time >= 30)
 		{
-			// Each full block of 30 periods adds 75 points; the leftover periods then add the same
-			// fakeArry entry once per period.
+			// Each full block of 30 periods adds 75 points; the leftover periods then add one
+			// fakeArry entry each, stepping through the array.
 			sc += (int)(time / 30 * 30 * 2.5f);
 			time %= 30;
 		}
 
 		for (int i = 0; i < time; i++)
 		{
-			sc += fakeArry[(rank + time) % fakeArry.Length];
+			sc += fakeArry[(rank + i) % fakeArry.Length];
 		}
 
 		return sc;
