@@ -94,8 +94,8 @@ public class ChangeUI : MonoBehaviour {
 
         // Each tween is disabled and snapped back to its start so a replay always begins from the
         // same pose, even if the previous run was cut off halfway.
-        bg01Tween.transform.position = bg01Tween.from;
-        bg02Tween.transform.position = bg02Tween.from;
+        bg01Tween.transform.localPosition = bg01Tween.from;
+        bg02Tween.transform.localPosition = bg02Tween.from;
 
         // colorId is computed here but never read in this method.
         int colorId = LocalDataManager.GetInventoryId(E_InventoryType.Scene) - 1;
@@ -112,8 +112,8 @@ public class ChangeUI : MonoBehaviour {
         bg04Tween.enabled = false;
         bg05Tween.enabled = false;
 
-        bg03Tween.transform.position = bg03Tween.from;
-        bg04Tween.transform.position = bg04Tween.from;
+        bg03Tween.transform.localPosition = bg03Tween.from;
+        bg04Tween.transform.localPosition = bg04Tween.from;
         bg05Tween.GetComponent<UIWidget>().alpha = bg05Tween.from;
 
         ShowAppearAnima();
@@ -157,6 +157,8 @@ public class ChangeUI : MonoBehaviour {
         Vector3 scale = fitScale.GetScale();
         spriteIcon[1].spriteName = GameManager.Instance.fakeRankManager.GetRoleIcon(playerId);
         spriteIcon[0].spriteName = GameManager.Instance.fakeRankManager.GetRoleIcon(enemyId);
+        spriteIcon[1].gameObject.SetActive(true);
+        spriteIcon[0].gameObject.SetActive(true);
 
         spriteIcon[1].transform.localScale = scale;
         spriteIcon[0].transform.localScale = scale;
@@ -210,6 +212,8 @@ public class ChangeUI : MonoBehaviour {
         Vector3 scale = fitScale.GetScale();
         spriteIcon[1].spriteName = GameManager.Instance.fakeRankManager.GetRoleIcon(playerId);
         spriteIcon[0].spriteName = GameManager.Instance.fakeRankManager.GetRoleIcon(enemyId);
+        spriteIcon[1].gameObject.SetActive(true);
+        spriteIcon[0].gameObject.SetActive(true);
 
         spriteIcon[1].transform.localScale = scale;
         spriteIcon[0].transform.localScale = scale;
@@ -265,6 +269,8 @@ public class ChangeUI : MonoBehaviour {
 
         modeTex[0].mainTexture = fakeManager.ModelArry[0];
         modeTex[1].mainTexture = fakeManager.ModelArry[1];
+        modeTex[0].gameObject.SetActive(true);
+        modeTex[1].gameObject.SetActive(true);
 
         modeTex[0].transform.localScale = scale;
         modeTex[1].transform.localScale = scale;

@@ -216,7 +216,8 @@ public class DialogResult : UIDialog {
 
         if (GameManager.Instance.modeManager.type == E_ModeStateType.Normal)
         {
-            Platform.FlurryLogEventMap(FlurryTitle.MatchResult, FlurryEvent.Win, GameManager.Instance.rankData.id.ToString());
+            if (_isWin)
+                Platform.FlurryLogEventMap(FlurryTitle.MatchResult, FlurryEvent.Win, GameManager.Instance.rankData.id.ToString());
             
             Platform.FlurryLogEventMap(FlurryTitle.MatchResult, FlurryEvent.Finish, GameManager.Instance.rankData.id.ToString());
         }else if (GameManager.Instance.modeManager.type == E_ModeStateType.Time)
@@ -527,7 +528,7 @@ public class DialogResult : UIDialog {
             // Rows 0 and 1 show the places just above the new rank, rows 2 to 4 show the players
             // who get pushed down (each labelled one place higher than its node until ChangeRank),
             // and row 5 holds the player's own entry, which slides up into place. nodeList must
-            // cover indexes nowFakeRank - 3 through nowFakeRank + 2.
+            // cover indexes up to nowFakeRank + 2; row 0 or 1 stays hidden when no place is there.
             for (int i = 0; i < 6; i++)
             {
                 fakeRankItem[i].transform.localPosition = new Vector3(0, (2 - i) * h);
@@ -538,7 +539,9 @@ public class DialogResult : UIDialog {
                 {
                     num = nowFakeRank - 3 + i;
 
-                    fakeRankItem[i].GetComponent<RankItem>().Set(num, nodeList[num], true);
+                    fakeRankItem[i].SetActive(num >= 0);
+                    if (num >= 0)
+                        fakeRankItem[i].GetComponent<RankItem>().Set(num, nodeList[num], true);
                 }
                 else if (i < 5)
                 {
@@ -761,7 +764,7 @@ public class DialogResult : UIDialog {
 
     private IEnumerator addStar()
     {
-        int num = GameManager.Instance.rankData.rankAdd;
+        int num = _isWin ? GameManager.Instance.rankData.rankAdd : GameManager.Instance.loseGameAddExp;
 
         starObj.GetComponent<UITweener>().enabled = true;
 

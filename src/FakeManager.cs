@@ -61,7 +61,6 @@ public class FakeManager : MonoBehaviour
 	{
 		if (ModelArry != null)
 		{
-			// Only the two menu textures are released here; ModelTex is not.
 			for (int i = 0; i < 2; i++)
 			{
 				if (ModelArry[i] != null && ModelArry[i].IsCreated())
@@ -69,6 +68,10 @@ public class FakeManager : MonoBehaviour
 					ModelArry[i].Release();
 				}
 			}
+		}
+		if (ModelTex != null && ModelTex.IsCreated())
+		{
+			ModelTex.Release();
 		}
 	}
 
@@ -191,9 +194,7 @@ public class FakeManager : MonoBehaviour
 		}
 
 		rewardObj = Instantiate(Resources.Load("Actor/" + CsvUtils.GetRole(id).resource)) as GameObject;
-		// This moves anchor 0 while the object is parented under anchor 2, so the role offset does
-		// not apply to the card model.
-		tsRoot[0].transform.localPosition = GetRolePos(id - 1);
+		tsRoot[2].transform.localPosition = GetRolePos(id - 1);
 		rewardObj.transform.parent = tsRoot[2];
 		rewardObj.transform.localPosition = Vector3.zero;
 		rewardObj.transform.localRotation = Quaternion.identity;

@@ -187,6 +187,62 @@ namespace Game.Tests
             Assert.Equal(HelpUtil.RoleAdId, LocalDataManager.GetInventoryId(E_InventoryType.Role));
         }
 
+        // J04: a time-mode versus card after the league one shows the role icons the league card
+        // hid, and a league card after it shows the role models the time card hid.
+        [Fact]
+        public void VersusCardShowsIconsAfterALeagueCardAndModelsAfterATimeCard()
+        {
+            StartMatch();
+            ChangeUI card = ShellManager.Instance.tran;
+            UISprite[] icons = (UISprite[])typeof(ChangeUI).GetField("spriteIcon", Private).GetValue(card);
+            UITexture[] models = (UITexture[])typeof(ChangeUI).GetField("modeTex", Private).GetValue(card);
+            UseMode<TimeMode>(E_ModeStateType.Time, 4, 60);
+            // The next round's card, as DialogTimeWay's close plays it.
+            ShellManager.Instance.PlayBlack(null, 1);
+            Engine.Step(2);
+            Assert.True(icons[0].gameObject.activeSelf && icons[1].gameObject.activeSelf);
+            Until(() => !card.gameObject.activeSelf);
+
+            UseMode<LeagueMode>(E_ModeStateType.League, 0, 60);
+            ShellManager.Instance.menuMap[E_MenuType.StartNewMenu].SendMessage("StartAction");
+            Engine.Step(2);
+            Assert.True(models[0].gameObject.activeSelf && models[1].gameObject.activeSelf);
+            Until(() => !card.gameObject.activeSelf);
+        }
+
+        // J66: a win that lifts the player to the top of the board: the rows above first place stay
+        // hidden, and the pushed-down rows are relabelled 2 to 4 under the player's 1.
+        [Fact]
+        public void ResultBoardSlideWhenThePlayerClimbsToFirstPlace()
+        {
+            StartMatch();
+            LocalDataManager.SetLocalData(LocalDataType.Exp, 3100);
+            GameManager.Instance.exp = 3100;
+            GameManager.Instance.rankData = _Scripts.CsvDataUtil.CsvUtils.GetRankByScore(3100);
+            ShellManager.Instance.ShowDialogResult(true);
+            DialogResult result = TestScene.Open<DialogResult>();
+            Engine.Step(160);
+            Assert.True(result.fakeRankObj.activeSelf);
+            Assert.False(result.fakeRankItem[0].activeSelf);
+            Assert.False(result.fakeRankItem[1].activeSelf);
+            Assert.Equal("1", result.fakeRankItem[5].GetComponent<RankItem>().labelRank.text);
+            for (int i = 2; i <= 4; i++)
+                Assert.Equal(i.ToString(), result.fakeRankItem[i].GetComponent<RankItem>().labelRank.text);
+        }
+
+        // The card model (FakeManager.CreateCardObj, which no code calls) takes its role's offset on
+        // the reward anchor it hangs under, and the menu anchor keeps its own.
+        [Fact]
+        public void CardModelTakesItsRoleOffsetOnTheRewardAnchor()
+        {
+            TestScene.Load();
+            FakeManager fake = FakeManager.Instance;
+            Vector3 menu = fake.tsRoot[0].localPosition;
+            fake.CreateCardObj(2);
+            Assert.Equal(new Vector3(0, -9, 17), fake.tsRoot[2].localPosition);
+            Assert.Equal(menu, fake.tsRoot[0].localPosition);
+        }
+
         // The older dialogs no code opens: made as ShellManager makes the others (prefab under the
         // popup root, then Set and Show by the caller).
         static T Open<T>() where T : UIDialog
