@@ -131,9 +131,9 @@ public class AnimationPos : MonoBehaviour
                 aimTime = dunkLen;
                 aimOffset = Vector3.zero;
             }
-            // The bounds are strict, so a time exactly on a touch frame matches no segment and
-            // keeps the default offset.
-            if (currentTime > preTime && currentTime < aimTime)
+            // A segment holds its start time, so time zero and a time exactly on a touch frame
+            // are interpolated too.
+            if (currentTime >= preTime && currentTime < aimTime)
             {
                 float ratioTime = (currentTime - preTime) / (aimTime - preTime);
                 offsetPos = preOffset + ratioTime * (aimOffset - preOffset);
@@ -159,7 +159,7 @@ public class AnimationPos : MonoBehaviour
         }
         else
         {
-            pos.x = fakeX + disNum * speedDir.x + offsetPos.x * 3 * speedDir.x;
+            pos.x = fakeX + disNum * speedDir.x + offsetPos.z * 3 * speedDir.x;
             pos.y = offsetPos.y * 3;
             pos.z = fakeZ + disNum * speedDir.z + offsetPos.z * 3 * speedDir.z;
         }

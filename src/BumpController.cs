@@ -229,7 +229,7 @@ public class BumpController : MonoBehaviour
 			canBump = true;
 			maxSpeed = actor.roleAttri.m_MaxSpeed;
 			acceleration = actor.roleAttri.m_Accel;
-			angularSpeed = actor.roleAttri.m_TurnSpeedMin;
+			minAngularSpeed = actor.roleAttri.m_TurnSpeedMin;
 			maxAngularSpeed = actor.roleAttri.m_TurnSpeedMax;
 			bumpSpeed = 0;
 			break;

@@ -105,6 +105,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J31_PlayerWhoHeldTheBallTurnsAtTheRunningRateAgain()
+        {
+            StartLeague();
+            Actor player = At(0);
+            Func<float> turn = () =>
+            {
+                player.transform.position = new Vector3(-150, 0, -400);
+                player.bumpController.speed = 150;
+                Drag(200, 0, 10); // at full speed, a turn to the right
+                float rate = player.bumpController.GetAngularSpeed(); // what UpdateRot turns him by
+                Release();
+                return rate;
+            };
+            Pose(player, Vector3.zero, Vector3.forward, E_MoveType.Runing, 0);
+            float before = turn();
+            // He carries the ball into the side wall, drops it, and runs on after the knock.
+            Pose(player, new Vector3(-HelpUtil.sizeX - 2, 0, 0), -Vector3.right, E_MoveType.Idle, 0);
+            Catch(player);
+            Engine.Step();
+            Wall wall = UnityEngine.Object.FindObjectsOfType(typeof(Wall)).Cast<Wall>().Single(w => w.transform.position.x == -HelpUtil.sizeX);
+            wall.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+            Ball.Instance.Reset();
+            Engine.Step((int)(player.roleAttri.m_HitTime * 60) + 2);
+            Assert.Equal(before, turn(), 3);
+        }
+
+        [Fact]
         public void J31_PlayerReachingASideWallIsPushedBackInsideAndBumped()
         {
             StartLeague();
@@ -269,6 +296,27 @@ namespace Game.Tests
             GameManager.Instance.ResetGame();
             for (int i = 0; i < 10; i++)
                 Assert.Equal(Spawn[i], At(i).transform.position);
+        }
+
+        [Fact]
+        public void J36_DunkFromTheSideStaysOnTheLineToTheHoop()
+        {
+            StartLeague();
+            Actor player = At(0);
+            Pose(player, new Vector3(30, 0, HelpUtil.AimY - 20), Vector3.forward, E_MoveType.Idle, 0);
+            Catch(player);
+            Drag(0, 200, 1);
+            for (int i = 0; i < 120 && player.MoveType != E_MoveType.Dunk; i++)
+                Engine.Step();
+            Release();
+            Vector3 hoop = HelpUtil.defPlayerPos, dir = (hoop - player.transform.position).normalized;
+            Assert.True(Math.Abs(dir.x) > 0.2f);
+            for (int i = 0; i < 600 && player.MoveType == E_MoveType.Dunk; i++)
+            {
+                Vector3 p = player.transform.position - hoop;
+                Assert.Equal(0, p.x * dir.z - p.z * dir.x, 2); // off the line by nothing
+                Engine.Step();
+            }
         }
 
         [Fact]
