@@ -507,9 +507,11 @@ public class ArrowItem : MonoBehaviour {
 
         // tutor
         if (GameManager.Instance.modeManager.type == E_ModeStateType.Tutorial) {
-            if (Platform.GetVersion32() == 0) {
+            if (Ball.Instance == null) {
+                HideTutorAll();
+            }
+            else if (Platform.GetVersion32() == 0) {
                 if (GameManager.Instance.modeManager.tutorNum == 0) {
-                    // Ball.Instance is not null-checked on this tutorial path.
                     if (Ball.Instance.Catcher == null) {
                         TutorBallInAir();
                     }

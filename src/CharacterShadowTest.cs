@@ -318,6 +318,21 @@ public class CharacterShadowTest : MonoBehaviour
     }
 
     /// <summary>
+    /// The DontSave materials and the shaders compiled for them go with the component.
+    /// </summary>
+    void OnDestroy()
+    {
+        foreach (Material mat in new Material[] { m_ShadowMaterial, m_ProjectorMaterial, m_ProjectorNoFallOffMaterial })
+        {
+            if (mat != null)
+            {
+                DestroyImmediate(mat.shader);
+                DestroyImmediate(mat);
+            }
+        }
+    }
+
+    /// <summary>
     /// Rebuilt from scratch each call. It holds only active renderers under this object whose layer
     /// bit is in shadowCasterLayer.
     /// </summary>

@@ -74,7 +74,11 @@ public class GameCamera : MonoBehaviour
     {
         // Hit-stop. The current scale is saved and restored by the Invoke below. Invoke waits in
         // scaled time, so at a scale of 0.2 the 0.1 second delay lasts about 0.5 real seconds.
-        preTimeScale = Time.timeScale;
+        // A hit-stop that comes before that recovery keeps the scale saved by the first.
+        if (Time.timeScale != 0.2f)
+        {
+            preTimeScale = Time.timeScale;
+        }
         Time.timeScale = 0.2f;
         StartShakeDunk();
         Invoke("RecoverTime", 0.1f);
@@ -93,6 +97,7 @@ public class GameCamera : MonoBehaviour
     public void StartShake(bool isBig)
     {
         StopAllCoroutines();
+        shakePos = Vector3.zero;
         if (Application.platform != RuntimePlatform.WindowsEditor && LocalDataManager.isVibrating())
         {
             if (isBig)

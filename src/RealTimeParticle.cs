@@ -11,6 +11,11 @@ public class RealTimeParticle : MonoBehaviour
         _particle = GetComponent<ParticleSystem>();
     }
 
+    void OnEnable()
+    {
+        _timeAtLastFrame = Time.realtimeSinceStartup;
+    }
+
 	 void Update()
     {
         if (_particle == null)
