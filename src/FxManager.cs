@@ -140,7 +140,7 @@ public class FxManager : MonoBehaviour
 			}
 			else
 			{
-				pos = HelpUtil.defPlayerPos;
+				pos = HelpUtil.defEnemyPos;
 			}
 
 			pos.y = 50.0f;

@@ -495,6 +495,7 @@ public class Platform : MonoBehaviour {
         tex.Apply();
 
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
         string imagePath = Application.persistentDataPath + "/" + System.DateTime.Now.ToFileTime() + ".png";
         System.IO.File.WriteAllBytes(imagePath, screenshot);
 

@@ -195,6 +195,9 @@ public class TutorMananger : MonoBehaviour
             {
                 step[i].SetActive(false);
             }
+            tutorFx1.SetActive(false);
+            tutorFx2.SetActive(false);
+            tutorFx3.SetActive(false);
         }
     }
 }
