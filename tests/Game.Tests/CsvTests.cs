@@ -1,3 +1,4 @@
+using System.Globalization;
 using _Scripts.CsvDataUtil;
 using Xunit;
 
@@ -38,6 +39,25 @@ namespace Game.Tests
                 Assert.NotEqual(1, enemy);
                 Assert.NotEqual(2, enemy);
             }
+        }
+
+        // A phone set to a comma-decimal language reads the same tables.
+        [Fact]
+        public void DecimalCellsReadTheSameUnderACommaDecimalCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                TestScene.Load(1);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Equal(0.8f, CsvUtils.GetRoleAttri(1).m_HitTime);
+            Assert.Equal(2.5f, CsvUtils.GetRoleAttri(1).m_AccelWithBall);
+            Assert.Equal(457.5f, CsvUtils.GetDunkCamera(new UnityEngine.Vector3(0, 0, 457.5f)).areaPosition[1]);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using _Scripts.CsvDataUtil;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace _Scripts.CsvData
 {
@@ -285,10 +286,6 @@ namespace _Scripts.CsvData
 			return _DunkLens.Keys;
 		}
 
-		/// <summary>
-		/// areaLength and areaWidth use float.Parse, which follows the current culture. On a device
-		/// whose decimal separator is a comma, a value like 1.5 may fail or parse differently.
-		/// </summary>
 		private void loadDunkLens()
 		{
 			TextAsset _textAsset	= Resources.Load<TextAsset>("data/DunkLens");
@@ -300,10 +297,8 @@ namespace _Scripts.CsvData
 				string[] curLine 				= allLines[_i].Split(',');
 				_newNode.id						= int.Parse(curLine[0]);
 				_newNode.areaPosition			= ParseUtil.ParseFloat2(curLine[1]);
-				// This float.Parse depends on the current culture, as the comment above the loader
-				// explains.
-				_newNode.areaLength				= float.Parse(curLine[2]);
-				_newNode.areaWidth				= float.Parse(curLine[3]);
+				_newNode.areaLength				= float.Parse(curLine[2], CultureInfo.InvariantCulture);
+				_newNode.areaWidth				= float.Parse(curLine[3], CultureInfo.InvariantCulture);
 				_newNode.lensPosition			= ParseUtil.ParseFloat3(curLine[4]);
 				_newNode.lensRotation			= ParseUtil.ParseFloat3(curLine[5]);
 				_newNode.field					= int.Parse(curLine[6]);
@@ -377,7 +372,7 @@ namespace _Scripts.CsvData
 				Global _newNode = new Global();
 				string[] curLine 				= allLines[_i].Split(',');
 				// Column 0 is both a setting and the dictionary key.
-				_newNode.role_fireSpeed			= float.Parse(curLine[0]);
+				_newNode.role_fireSpeed			= float.Parse(curLine[0], CultureInfo.InvariantCulture);
 				_newNode.role_attriID			= int.Parse(curLine[1]);
 				_newNode.baseRoleID				= int.Parse(curLine[2]);
 				_newNode.baseBallID				= int.Parse(curLine[3]);
@@ -665,16 +660,16 @@ namespace _Scripts.CsvData
 				RoleActionAttri _newNode = new RoleActionAttri();
 				string[] curLine 				= allLines[_i].Split(',');
 				_newNode.id						= int.Parse(curLine[0]);
-				_newNode.m_TurnBackRetime		= float.Parse(curLine[1]);
-				_newNode.m_BallOffMin			= float.Parse(curLine[2]);
-				_newNode.m_BallOffMax			= float.Parse(curLine[3]);
-				_newNode.m_ToBallRetime			= float.Parse(curLine[4]);
-				_newNode.m_TouchDownOffMin		= float.Parse(curLine[5]);
-				_newNode.m_TouchDownOffMax		= float.Parse(curLine[6]);
-				_newNode.m_ToNearRetime			= float.Parse(curLine[7]);
-				_newNode.m_RushStopDistance		= float.Parse(curLine[8]);
-				_newNode.m_DodgeRetime			= float.Parse(curLine[9]);
-				_newNode.m_CheckDistance		= float.Parse(curLine[10]);
+				_newNode.m_TurnBackRetime		= float.Parse(curLine[1], CultureInfo.InvariantCulture);
+				_newNode.m_BallOffMin			= float.Parse(curLine[2], CultureInfo.InvariantCulture);
+				_newNode.m_BallOffMax			= float.Parse(curLine[3], CultureInfo.InvariantCulture);
+				_newNode.m_ToBallRetime			= float.Parse(curLine[4], CultureInfo.InvariantCulture);
+				_newNode.m_TouchDownOffMin		= float.Parse(curLine[5], CultureInfo.InvariantCulture);
+				_newNode.m_TouchDownOffMax		= float.Parse(curLine[6], CultureInfo.InvariantCulture);
+				_newNode.m_ToNearRetime			= float.Parse(curLine[7], CultureInfo.InvariantCulture);
+				_newNode.m_RushStopDistance		= float.Parse(curLine[8], CultureInfo.InvariantCulture);
+				_newNode.m_DodgeRetime			= float.Parse(curLine[9], CultureInfo.InvariantCulture);
+				_newNode.m_CheckDistance		= float.Parse(curLine[10], CultureInfo.InvariantCulture);
 				_RoleActionAttri.Add(_newNode.id,_newNode);
 			}
 		}
@@ -706,21 +701,21 @@ namespace _Scripts.CsvData
 				RoleAttri _newNode = new RoleAttri();
 				string[] curLine 				= allLines[_i].Split(',');
 				_newNode.id						= int.Parse(curLine[0]);
-				_newNode.m_LightHitStr			= float.Parse(curLine[1]);
-				_newNode.m_HeavyHitStr			= float.Parse(curLine[2]);
-				_newNode.m_MaxSpeed				= float.Parse(curLine[3]);
-				_newNode.m_MaxSpeedWithBall		= float.Parse(curLine[4]);
-				_newNode.m_TurnSpeedMin			= float.Parse(curLine[5]);
-				_newNode.m_TurnSpeedMax			= float.Parse(curLine[6]);
-				_newNode.m_TurnSpeedWithBall	= float.Parse(curLine[7]);
-				_newNode.m_Decel				= float.Parse(curLine[8]);
-				_newNode.m_Accel				= float.Parse(curLine[9]);
-				_newNode.m_AccelWithBall		= float.Parse(curLine[10]);
-				_newNode.m_HitTime				= float.Parse(curLine[11]);
-				_newNode.m_HitFlyTime			= float.Parse(curLine[12]);
-				_newNode.m_DodgeTime			= float.Parse(curLine[13]);
-				_newNode.m_IdleSpeed			= float.Parse(curLine[14]);
-				_newNode.m_SprintSpeed			= float.Parse(curLine[15]);
+				_newNode.m_LightHitStr			= float.Parse(curLine[1], CultureInfo.InvariantCulture);
+				_newNode.m_HeavyHitStr			= float.Parse(curLine[2], CultureInfo.InvariantCulture);
+				_newNode.m_MaxSpeed				= float.Parse(curLine[3], CultureInfo.InvariantCulture);
+				_newNode.m_MaxSpeedWithBall		= float.Parse(curLine[4], CultureInfo.InvariantCulture);
+				_newNode.m_TurnSpeedMin			= float.Parse(curLine[5], CultureInfo.InvariantCulture);
+				_newNode.m_TurnSpeedMax			= float.Parse(curLine[6], CultureInfo.InvariantCulture);
+				_newNode.m_TurnSpeedWithBall	= float.Parse(curLine[7], CultureInfo.InvariantCulture);
+				_newNode.m_Decel				= float.Parse(curLine[8], CultureInfo.InvariantCulture);
+				_newNode.m_Accel				= float.Parse(curLine[9], CultureInfo.InvariantCulture);
+				_newNode.m_AccelWithBall		= float.Parse(curLine[10], CultureInfo.InvariantCulture);
+				_newNode.m_HitTime				= float.Parse(curLine[11], CultureInfo.InvariantCulture);
+				_newNode.m_HitFlyTime			= float.Parse(curLine[12], CultureInfo.InvariantCulture);
+				_newNode.m_DodgeTime			= float.Parse(curLine[13], CultureInfo.InvariantCulture);
+				_newNode.m_IdleSpeed			= float.Parse(curLine[14], CultureInfo.InvariantCulture);
+				_newNode.m_SprintSpeed			= float.Parse(curLine[15], CultureInfo.InvariantCulture);
 				_RoleAttri.Add(_newNode.id,_newNode);
 			}
 		}

@@ -13,7 +13,7 @@ namespace _Scripts.CsvDataUtil
 
 		public static float[] ParseFloat2(string s)
 		{
-			return System.Array.ConvertAll(s.Split('|'), float.Parse);
+			return System.Array.ConvertAll(s.Split('|'), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		public static int[][] ParseInt3(string s)
