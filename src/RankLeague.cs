@@ -54,9 +54,9 @@ public class RankLeague : MonoBehaviour {
 
     public void UpdateRank(int oldRank, int newRank)
     {
-        // Rows outside the range [newRank, oldRank] keep their number. The row at oldRank moves to
-        // newRank, and every row between them moves down one place to make room.
-        if(_rank < newRank || _rank > oldRank)
+        // Rows outside the range between newRank and oldRank keep their number. The row at oldRank
+        // moves to newRank, and every row between them moves one place to make room.
+        if(_rank < Mathf.Min(newRank, oldRank) || _rank > Mathf.Max(newRank, oldRank))
         {
         }
         else if(_rank == oldRank)
@@ -65,7 +65,7 @@ public class RankLeague : MonoBehaviour {
         }
         else
         {
-            labelNum.text = (_rank + 1).ToString();
+            labelNum.text = (newRank < oldRank ? _rank + 1 : _rank - 1).ToString();
         }
 
         // A new entry shows 0 stars and the reward for its new rank in the current league level.

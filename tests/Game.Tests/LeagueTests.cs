@@ -127,11 +127,16 @@ namespace Game.Tests
             Assert.Equal(first ? 0 : 70, LocalDataManager.GetLocalData(LocalDataType.LeagueExp, 0));
         }
 
-        // J63: the global board lists the top rows and, scrolled to the player, the player's own row.
+        // J63: the global board lists the top rows and, scrolled to the player, the player's own row;
+        // near the end of the list (own id 9999, no Exp) the rows past the last ranked one go on
+        // with guests whose ids follow the ranks.
         [Fact]
         public void GlobalBoardShowsTopAndPlayerRow()
         {
-            Load();
+            string save = Load();
+            LocalDataManager.SetLocalData(LocalDataType.RankFirst, 9999);
+            Engine.Quit();
+            Load(save);
             // The prefab's row height (the scroll offsets in DialogRank assume 110).
             ((GameObject)Resources.Load("UI/Dialog/DialogRank")).GetComponent<DialogRank>().wrapContent.itemSize = 110;
             ShellManager.Instance.ShowDialogRank();
@@ -146,6 +151,8 @@ namespace Game.Tests
             RankItem own = dialog.GetComponentsInChildren<RankItem>().Single(r => r.labelRank.text == rank.ToString());
             Assert.Equal("Player", own.labelName.text);
             Assert.Equal(LocalDataManager.GetLocalData(LocalDataType.Exp, 0).ToString(), own.labelScore.text);
+            RankItem past = dialog.GetComponentsInChildren<RankItem>().Single(r => r.labelRank.text == "10001");
+            Assert.Equal(GameManager.Instance.fakeRankManager.GetNameById(10001), past.labelName.text);
         }
 
         // J21: the country dialog lists 20 flags; the chosen one is saved on Close and shown in the player's league row.

@@ -317,6 +317,27 @@ namespace Game.Tests
             Assert.Equal(HelpUtil.leagueNumNew + 8, table.table.transform.childCount);
         }
 
+        // The others' scores grow while the match runs (five score steps), so the player falls from
+        // first to third: the two rows below move up one place and the player's row takes the third.
+        [Fact]
+        public void RankShowMovesThePlayerDownWhenPassedDuringTheMatch()
+        {
+            TestScene.Load();
+            LocalDataManager.SetLocalData(LocalDataType.Tutor, true);
+            LocalDataManager.SetLocalData(LocalDataType.LeagueExp, 24);
+            ShellManager.Instance.menuMap[E_MenuType.StartNewMenu].SendMessage("StartAction");
+            Until(() => !ShellManager.Instance.tran.gameObject.activeSelf);
+            LocalDataManager.SetLocalDataLong(LocalDataType.LeagueTime, System.DateTime.Now.Ticks - (long)(10.1 * HelpUtil.hourTime));
+
+            ShellManager.Instance.ShowDialogRankShow();
+            RankLeague[] rows = TestScene.Open<DialogRankShowNew>().table.GetComponentsInChildren<RankLeague>();
+            RankLeague[] top = { rows.Single(r => r.labelName.text == "Player"), rows.Single(r => r.labelNum.text == "2"), rows.Single(r => r.labelNum.text == "3") };
+            Vector3[] places = top.Select(r => r.transform.localPosition).ToArray();
+            Engine.Step(90);
+            Assert.Equal(new[] { "3", "1", "2" }, top.Select(r => r.labelNum.text));
+            Assert.Equal(new[] { places[2], places[0], places[1] }, top.Select(r => r.transform.localPosition));
+        }
+
         [Fact]
         public void StartMenuSavesTheNameAndOpensInfoAndCountry()
         {

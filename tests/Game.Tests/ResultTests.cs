@@ -291,6 +291,25 @@ namespace Game.Tests
             Assert.IsType<ShopBallMenu>(ShellManager.Instance.activeMenu);
         }
 
+        // From third to second: the player's row slides up, and the rows below the old rank keep
+        // their opponents and scores.
+        [Fact]
+        public void J50_RankRiseKeepsTheRowsBelowTheOldRank()
+        {
+            TestScene.Load();
+            Set(LocalDataType.LeagueExp, 19);
+            PlayMatch("PPE");
+            Engine.Step(300);
+            Tap<DialogOpenBoxNew>("CloseAction", 200);
+            RankLeagueResult[] rows = TestScene.Open<DialogResultProgress>().GetComponentsInChildren<RankLeagueResult>();
+            Assert.Equal("Player", rows[2].labelName.text);
+            string[] below = rows.Skip(3).Select(r => r.labelName.text + " " + r.labelStar.text).ToArray();
+            Tap<DialogResultProgress>("NoAction", 120);
+            Assert.Equal("2", rows[2].labelNum.text);
+            Assert.Equal("3", rows[1].labelNum.text);
+            Assert.Equal(below, rows.Skip(3).Select(r => r.labelName.text + " " + r.labelStar.text).ToArray());
+        }
+
         // The rate prompt: once, when the result opens with three or more counted results.
         [Theory]
         [InlineData(1, false, false)]

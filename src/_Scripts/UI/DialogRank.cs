@@ -87,7 +87,7 @@ namespace _Scripts.UI {
 						// Ranks past the end of the generated list get filler rows with zero
 						// score.
 						if (nowIndex >= nowList.Count) {
-							outNode.id = realIndex + currentRank - 25;
+							outNode.id = nowIndex + 1;
 							outNode.score = 0;
 							go.GetComponent<RankItem> ().Set (nowIndex, outNode, true);
 						} else {

@@ -182,21 +182,22 @@ namespace _Scripts.UI
 
         private void StartAnim()
         {
-            // The rows from the new rank through the old rank rotate by one place. Each spring
-            // moves to the next row's position, and the last one wraps to the first. This assumes
-            // nowRank <= oldRank, otherwise length is zero or negative.
-            int length = (oldRank - nowRank) + 1;
+            // The rows between the new rank and the old rank rotate by one place. On a rise each
+            // spring moves to the next row's position and the last one (the player) wraps to the
+            // first; on a fall the player's row moves to the last place and the others move up.
+            int firstRank = Mathf.Min(nowRank, oldRank);
+            int length = Mathf.Abs(oldRank - nowRank) + 1;
             GameObject[] objArry = new GameObject[length];
             Vector3[] posArry = new Vector3[length];
-            for (int i = nowRank; i <= oldRank; i++)
+            for (int i = firstRank; i < firstRank + length; i++)
             {
-                int index = i - nowRank;
+                int index = i - firstRank;
                 objArry[index] = table.GetItemInstance(indexArry[i - 1]);
                 posArry[index] = objArry[index].transform.localPosition;
             }
             for (int i = 0; i < length; i++)
             {
-                SpringPosition sp = SpringPosition.Begin(objArry[i], posArry[(i + 1) % length], 5f);
+                SpringPosition sp = SpringPosition.Begin(objArry[i], posArry[(i + (nowRank <= oldRank ? 1 : length - 1)) % length], 5f);
             }
             // Rank labels are updated only after the one-second spring motion has had time to run.
             Invoke("Finish", 1f);

@@ -214,12 +214,13 @@ namespace _Scripts.UI
 
         private void StartAnim()
         {
-            int length = (oldRank - nowRank) + 1;
+            int firstRank = Mathf.Min(nowRank, oldRank);
+            int length = Mathf.Abs(oldRank - nowRank) + 1;
             GameObject[] objArry = new GameObject[length];
             Vector3[] posArry = new Vector3[length];
-            for (int i = nowRank; i <= oldRank; i++)
+            for (int i = firstRank; i < firstRank + length; i++)
             {
-                int index = i - nowRank;
+                int index = i - firstRank;
                 objArry[index] = table.GetItemInstance(indexArry[i - 1]);
                 if (isUpgradeLevel)
                 {
@@ -238,7 +239,7 @@ namespace _Scripts.UI
             }
             for (int i = 0; i < length; i++)
             {
-                SpringPosition sp = SpringPosition.Begin(objArry[i], posArry[(i + 1) % length], 5f);
+                SpringPosition sp = SpringPosition.Begin(objArry[i], posArry[(i + (nowRank <= oldRank ? 1 : length - 1)) % length], 5f);
             }
             Invoke("Finish", 1f);
         }

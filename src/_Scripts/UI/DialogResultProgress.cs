@@ -546,7 +546,8 @@ namespace _Scripts.UI
         void FinishUp()
         {
             // After the slide, rebuilds the AI rows for ranks 1-6. Ranks from nowRank to oldRank
-            // are relabelled one lower, because the player moved above them.
+            // are relabelled one lower, because the player moved above them; ranks below oldRank
+            // keep the AI index SetInit gave them.
             for (int i = 0; i < 6; i++)
             {
                 int rank = i + 1;
@@ -557,6 +558,10 @@ namespace _Scripts.UI
                 else
                 {
                     int index = rank;
+                    if (rank > oldRank)
+                    {
+                        index--;
+                    }
                     index--;
                     string name = GameManager.Instance.fakeRankManager.GetNameById(aiName[index]);
                     int icon1 = GameManager.Instance.fakeRankManager.GetCurrentLeagueScore(index + 1);
