@@ -174,7 +174,7 @@ namespace Game.Tests
         public void ShowCoinCountsLabelToNewTotal()
         {
             Load(100);
-            Input.TapKey(KeyCode.A);
+            ShellManager.Instance.ShowDialogOpenCard();
             Engine.Step();
             DialogOpenCard card = TestScene.Open<DialogOpenCard>();
             Assert.Equal("100", card.labelMoney.text);

@@ -83,7 +83,10 @@ namespace _Scripts.UI
             _isFianl = isFinal;
             _action = action;
             ShellManager.Instance.HideGameMenu();
-            Ball.Instance.ResetResult();
+            if (Ball.Instance != null)
+            {
+                Ball.Instance.ResetResult();
+            }
             if (isWin || isDraw)
             {
                 retryObj.SetActive(false);

@@ -61,6 +61,7 @@ namespace _Scripts.UI
                     ballEffect.transform.parent = ball.transform;
                     ballEffect.transform.localPosition = Vector3.zero;
                     ballEffect.transform.localScale = Vector3.one;
+                    NGUITools.SetChildLayer(ball.transform, HelpUtil.ballLayer);
                 }
 
                 ballList.Add(ball);

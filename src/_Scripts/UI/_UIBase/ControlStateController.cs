@@ -142,6 +142,13 @@ namespace _Scripts.UI._UIBase
 					Awake();
 				}
 				
+				// A dismiss still running is reset first so both groups do not drive the same
+				// properties.
+				if (state == ControlState.Dismiss)
+				{
+					DisableTweenGroup(dismissTweenGroup);
+				}
+				
 				StartTweenGroup(bringInTweenGroup);
 				
 				SetCollidersActive(true);

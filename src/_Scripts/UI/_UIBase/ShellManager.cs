@@ -127,9 +127,9 @@ namespace _Scripts.UI._UIBase
             // The level label is rewritten every frame, so it always reflects the current mode
             // level without any refresh call.
             labelLevel.text = "Lv." + GameManager.Instance.modeManager.GetLevel();
-            // Each press of A opens another card dialog. Nothing checks whether one is already
-            // open.
-            if (Input.GetKeyDown(KeyCode.A))
+            // In the Windows editor each press of A opens another card dialog. Nothing checks
+            // whether one is already open.
+            if (Application.platform == RuntimePlatform.WindowsEditor && Input.GetKeyDown(KeyCode.A))
             {
                 ShowDialogOpenCard();
             }
@@ -1164,7 +1164,7 @@ namespace _Scripts.UI._UIBase
                             // After DestroyImmediate, Unity's overloaded == reports the destroyed
                             // sprite as null. The array is dropped only once the last-index coin
                             // is gone.
-                            if (coins[coins.Length - 1] == null)
+                            if (coins != null && coins[coins.Length - 1] == null)
                             {
                                 coins = null;
                             }

@@ -33,10 +33,11 @@ namespace _Scripts.UI._UIBase
 		public void Close ()
 		{
 			// With a controller, OnClose runs later in OnDismissFinished; without one, it runs
-			// here and the object is destroyed at once.
+			// here and the object leaves the back-key stack and is destroyed at once.
 			if (controller != null) {
 				controller.Dismiss ();
 			} else {
+				BackKeyManager.Instance.RemoveFromStack (gameObject);
 				OnClose?.Invoke();
 				Destroy (gameObject);
 			}
@@ -46,6 +47,7 @@ namespace _Scripts.UI._UIBase
 		/// </summary>
 		public void CloseImmediate()
 		{
+			BackKeyManager.Instance.RemoveFromStack (gameObject);
 			OnClose?.Invoke();
 			Destroy(gameObject);
 		}

@@ -100,12 +100,20 @@ namespace _Scripts.UI._UIBase
 		/// </summary>
 		public void Init(GameObject prefab, int num,UIWrapContent.OnInitializeItem OnUpdateItem)
 		{
-			// Scene lookups happen only on the first call; later calls build new item sets without
-			// destroying the old ones.
+			// Scene lookups happen only on the first call; later calls destroy the old item sets
+			// before building new ones.
 			if (!isInit)
 			{
 				isInit = true;
 				InitVar();
+			}
+			else
+			{
+				for (int i = 0; i < ITEMNUM; i++)
+				{
+					Destroy(loopItemArry[i]);
+					Destroy(singleItemArry[i]);
+				}
 			}
 			// Both views get ITEMNUM instances of the same prefab, so UpdateSingle can show at
 			// most num items.
