@@ -100,6 +100,30 @@ namespace Game.Tests
             Assert.IsType<StartNewMenu>(Shell.activeMenu);
         }
 
+        [Fact] // J07: a tab opened again while its one-second fade-out still runs ends shown
+        public void TabReopenedDuringItsFadeOutEndsShown()
+        {
+            TestScene.Load();
+            Tap(Menu<StartNewMenu>(E_MenuType.StartNewMenu), "ShopAction");
+            ShopHeader header = (ShopHeader)Shell.headerMap[E_HeaderType.ShopHeader];
+            ControlStateController ball = Menu<ShopBallMenu>(E_MenuType.ShopBallMenu).mainController;
+            // The menu's fade-out, as the prefab's dismiss group holds it.
+            TweenAlpha fade = ball.GetComponent<TweenAlpha>();
+            fade.tweenGroup = ball.dismissTweenGroup;
+            fade.from = 1f;
+            fade.to = 0f;
+            Engine.Step(12);
+            Tap(header, "BallAction");
+            Engine.Step(12);
+            Tap(header, "SceneAction");
+            Engine.Step(12);
+            Tap(header, "BallAction");
+            Engine.Step(90);
+            Assert.IsType<ShopBallMenu>(Shell.activeMenu);
+            Assert.Equal(ControlStateController.ControlState.Active, ball.State);
+            Assert.Equal(1f, ball.GetComponent<UIWidget>().alpha);
+        }
+
         [Fact] // J08
         public void BackKeyClosesTopDialogBeforeOpeningExitPrompt()
         {
