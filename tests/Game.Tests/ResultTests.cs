@@ -291,23 +291,30 @@ namespace Game.Tests
             Assert.IsType<ShopBallMenu>(ShellManager.Instance.activeMenu);
         }
 
-        // From third to second: the player's row slides up, and the rows below the old rank keep
-        // their opponents and scores.
-        [Fact]
-        public void J50_RankRiseKeepsTheRowsBelowTheOldRank()
+        // The player's row slides to the new rank and the rows between move one place the other
+        // way; every other row keeps its opponent and score. From third to second, and from second
+        // to fourth when the others' scores grow five steps while the result screens are up.
+        [Theory]
+        [InlineData(19, 0, 2)]
+        [InlineData(20, 10.1, 4)]
+        public void J50_RankChangeMovesThePlayerRowAndKeepsTheOthers(int exp, double hours, int rank)
         {
             TestScene.Load();
-            Set(LocalDataType.LeagueExp, 19);
+            Set(LocalDataType.LeagueExp, exp);
             PlayMatch("PPE");
+            LocalDataManager.SetLocalDataLong(LocalDataType.LeagueTime, DateTime.Now.Ticks - (long)(hours * HelpUtil.hourTime));
             Engine.Step(300);
             Tap<DialogOpenBoxNew>("CloseAction", 200);
             RankLeagueResult[] rows = TestScene.Open<DialogResultProgress>().GetComponentsInChildren<RankLeagueResult>();
-            Assert.Equal("Player", rows[2].labelName.text);
-            string[] below = rows.Skip(3).Select(r => r.labelName.text + " " + r.labelStar.text).ToArray();
+            RankLeagueResult player = rows.Single(r => r.labelName.text == "Player");
+            Vector3[] places = rows.Select(r => r.transform.localPosition).ToArray();
+            string[] others = rows.Where(r => r != player).Select(r => r.labelName.text + " " + r.labelStar.text).ToArray();
             Tap<DialogResultProgress>("NoAction", 120);
-            Assert.Equal("2", rows[2].labelNum.text);
-            Assert.Equal("3", rows[1].labelNum.text);
-            Assert.Equal(below, rows.Skip(3).Select(r => r.labelName.text + " " + r.labelStar.text).ToArray());
+            Assert.Equal(rank.ToString(), player.labelNum.text);
+            Assert.Equal(places[rank - 1], player.transform.localPosition);
+            Assert.Equal(new[] { "1", "2", "3", "4", "5", "6" }, rows.Select(r => r.labelNum.text).OrderBy(n => n));
+            Assert.Equal(places.OrderBy(p => -p.y), rows.Select(r => r.transform.localPosition).OrderBy(p => -p.y));
+            Assert.Equal(others, rows.Where(r => r != player).Select(r => r.labelName.text + " " + r.labelStar.text).ToArray());
         }
 
         // The rate prompt: once, when the result opens with three or more counted results.

@@ -476,8 +476,9 @@ namespace _Scripts.UI
         }
 
         /// <summary>
-        /// Moving up inside the top six: rows from the new rank down to the old one shift down one
-        /// slot and the player springs into the new slot. Otherwise the list is rebuilt after 1s.
+        /// Moving inside the top six: rows between the new rank and the old one shift one slot
+        /// toward the old rank and the player springs into the new slot. Otherwise the list is
+        /// rebuilt after 1s.
         /// </summary>
         void StartAnim()
         {
@@ -490,6 +491,10 @@ namespace _Scripts.UI
                     if (i >= animIndex && i < playerIndex)
                     {
                         SpringPosition.Begin(itemList[i].gameObject, pos[i + 1], 5);
+                    }
+                    else if (i > playerIndex && i <= animIndex)
+                    {
+                        SpringPosition.Begin(itemList[i].gameObject, pos[i - 1], 5);
                     }
                     else if (i == playerIndex)
                     {
@@ -546,8 +551,9 @@ namespace _Scripts.UI
         void FinishUp()
         {
             // After the slide, rebuilds the AI rows for ranks 1-6. Ranks from nowRank to oldRank
-            // are relabelled one lower, because the player moved above them; ranks below oldRank
-            // keep the AI index SetInit gave them.
+            // are relabelled one lower, because the player moved above them, and after a fall the
+            // ranks past oldRank up to nowRank one higher; ranks below oldRank keep the AI index
+            // SetInit gave them.
             for (int i = 0; i < 6; i++)
             {
                 int rank = i + 1;
@@ -569,6 +575,10 @@ namespace _Scripts.UI
                     if (rank >= nowRank && rank <= oldRank)
                     {
                         itemList[i].UpdateRank(rank + 1);
+                    }
+                    else if (rank > oldRank && rank <= nowRank)
+                    {
+                        itemList[i].UpdateRank(rank - 1);
                     }
                 }
             }
