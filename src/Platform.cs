@@ -122,7 +122,7 @@ public class Platform : MonoBehaviour {
     void Init()
     {
         Debug.Log("**************Platform Unity Init:" + Debug.isDebugBuild);
-        if (Debug.isDebugBuild)
+        if (Application.platform != RuntimePlatform.Android)
         {
             // Unity Editor
             currentActivity = null;
