@@ -20,8 +20,8 @@ public class CameraStateShop : CameraState
     {
         OffsetShop = new GameObject("CameraOffsetShop");
         OffsetShop.transform.parent = ts;
-        // ShopPos and ShopDir are shared with CameraStateShopScene, which moves them. Entering
-        // this state after that one keeps the moved pose.
+        // ShopPos and ShopDir are this camera's own; CameraStateShopScene moves the ones under
+        // its own camera, so this fixed pose stays as it is.
         OffsetPos = ts.Find("ShopPos").gameObject;
         OffsetLookat = ts.Find("ShopDir").gameObject;
 

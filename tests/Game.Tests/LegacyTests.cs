@@ -79,13 +79,19 @@ namespace Game.Tests
             return GameManager.Instance.actorList.First(a => a.teamType != E_TeamType.Player);
         }
 
+        // The player's score as the save and the match start hold it.
+        static void UseExp(int exp)
+        {
+            LocalDataManager.SetLocalData(LocalDataType.Exp, exp);
+            GameManager.Instance.exp = exp;
+            GameManager.Instance.rankData = _Scripts.CsvDataUtil.CsvUtils.GetRankByScore(exp);
+        }
+
         [Fact]
         public void TimeModeRoundWinGoesThroughScoreAndTimeModeToTheNextRound()
         {
             StartMatch();
-            LocalDataManager.SetLocalData(LocalDataType.Exp, 8);
-            GameManager.Instance.exp = 8;
-            GameManager.Instance.rankData = _Scripts.CsvDataUtil.CsvUtils.GetRankByScore(8);
+            UseExp(8);
             TimeMode mode = UseMode<TimeMode>(E_ModeStateType.Time, 4, 60);
             int money = LocalDataManager.GetLocalData(LocalDataType.Money, 0);
             TimeRound(Player());
@@ -216,9 +222,7 @@ namespace Game.Tests
         public void ResultBoardSlideWhenThePlayerClimbsToFirstPlace()
         {
             StartMatch();
-            LocalDataManager.SetLocalData(LocalDataType.Exp, 3100);
-            GameManager.Instance.exp = 3100;
-            GameManager.Instance.rankData = _Scripts.CsvDataUtil.CsvUtils.GetRankByScore(3100);
+            UseExp(3100);
             ShellManager.Instance.ShowDialogResult(true);
             DialogResult result = TestScene.Open<DialogResult>();
             Engine.Step(160);
